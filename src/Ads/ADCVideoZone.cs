@@ -1,0 +1,18 @@
+namespace Ads
+{
+	/// <summary>
+	/// Pairs an ad zone ID with its zone type.
+	/// </summary>
+	public class ADCVideoZone
+	{
+		public ADCVideoZoneType zoneType;
+
+		public string zoneId = string.Empty;
+
+		public ADCVideoZone(string newZoneId, ADCVideoZoneType newVideoZoneType)
+		{
+			zoneId = newZoneId;
+			zoneType = newVideoZoneType;
+		}
+	}
+}

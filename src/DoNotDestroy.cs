@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class DoNotDestroy : MonoBehaviour {
+	void Awake(){
+		DontDestroyOnLoad (gameObject);
+	}
+}

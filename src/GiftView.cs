@@ -1,0 +1,64 @@
+using UnityEngine;
+using System.Collections;
+using UnityEngine.UI;
+
+
+/// <summary>
+/// Shows a gift amount; only the money type actually pays out when taken.
+/// </summary>
+public class GiftView : MonoBehaviour {
+
+    GiftType type;
+    int amount;
+
+    public Animation animation;
+    public Text giftAmount;
+    public Image giftImage;
+
+
+    public void SetVisible() {
+        GameCore.uiManager.IsGiftView = true;
+        this.gameObject.SetActive(true);
+        animation.PlayFromStart("ModalOpen");
+        SoundManager.Active.PlayClip("slide_in");
+    }
+
+    public void SetInVisible() {
+        SoundManager.Active.PlayClip("slide_out");
+        animation.PlayFromEnd("ModalOpen");
+        Invoke("Hide", animation["ModalOpen"].length);
+    }
+
+    public void Hide() {
+        GameCore.uiManager.IsGiftView = false;
+        this.gameObject.SetActive(false);
+    }
+
+
+    public void ShowGift(GiftType _type, int _amount) {
+        amount = _amount;
+        type = _type;
+        giftAmount.text = amount.ToString();
+
+        SetVisible();
+    }
+
+    public void OnTakeIt() {
+        StartCoroutine(TakeGift());
+    }
+
+    /// <summary>
+    /// The 0.5 s delay lets the coin effect start before the dialog closes.
+    /// </summary>
+    public IEnumerator TakeGift() {
+        if (type == GiftType.money) {
+            CoinGenerator.Instance.GenerateCoin(giftImage.transform.position, amount);
+        }
+        
+        yield return new WaitForSeconds(0.5f);
+        SetInVisible();
+    }
+
+
+
+}
