@@ -217,7 +217,7 @@ public class FacebookInGame : MonoBehaviour {
 		// second login cannot pay it again.
 		if (ProgressManager.save.isFacebookBonus) {
 			ProgressManager.save.isFacebookBonus = false;
-			GameCore.uiManager.giftView.ShowGift (GiftType.coins, ProgressManager.data.fbConnectReward);
+			GameCore.uiManager.giftView.ShowGift (GiftType.money, ProgressManager.data.fbConnectReward);
 		}
 	}
 

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 
 /// <summary>
-/// Shows a gift amount; only the money type actually pays out when taken.
+/// Shows a gift amount; a money gift pays its coins when taken.
 /// </summary>
 public class GiftView : MonoBehaviour {
 

@@ -419,7 +419,7 @@ public class Statistic : MonoBehaviour {
 		PlayFabManager.UpdateLeaderBoard ("Total Watched Ads", totalStatistic.watchedAdTotal);
 	}
 
-	public void SendTutorialEvent(string _step, string _desc, bool _status) {
+	public void SendTutorialEvent(string _step, string _desc, bool _status = true) {
 		if (!ConnectionTest.lastResult) { return; }
 		//facebook
 		string _category = "Tutorial";
