@@ -189,11 +189,13 @@ public class Session
 	}
 
 	/// <summary>
-	/// Calls a public method on the active object of that name, as the button wired to it would.
+	/// Calls a public method on the active object of that name, as the button wired to it would. A
+	/// hidden view under a shown parent counts too: the button that opens it sits elsewhere.
 	/// </summary>
 	private string Click(string name, string method, string arg)
 	{
-		foreach (GameObject go in Engine.AllGameObjects.Where(o => o.name == name && o.activeInHierarchy).ToList())
+		List<GameObject> named = Engine.AllGameObjects.Where(o => o.name == name).ToList();
+		foreach (GameObject go in named.Where(o => o.activeInHierarchy).Concat(named.Where(o => !o.activeSelf && (o.transform.parent == null || o.transform.parent.gameObject.activeInHierarchy))).Take(1))
 		{
 			foreach (MonoBehaviour behaviour in go.GetComponents<MonoBehaviour>())
 			{

@@ -85,9 +85,6 @@ public static class Scenes
 		// Only ad_unityads is registered by AdManager; the other five adapters stay unset.
 		AdManager ads = Add<AdManager>("AdManager");
 		ads.ad_unityads = Add<Ad_UnityAds>("UnityAds", ads);
-		// Anything but the "current_country" marker keeps AdManager.Start from its web lookup of the
-		// country (the host makes no network calls); nothing reads the value.
-		AdManager.current_country = string.Empty;
 
 		Add<GameCenter>("GameCenter");
 		Add<AppsFlyerManager>("AppsFlyerManager");
@@ -135,11 +132,14 @@ public static class Scenes
 	static void BuildMain()
 	{
 		// The Grid comes first so its Awake (Constant.Init) runs before the other Awakes.
-		Grid grid = BuildGrid();
+		BuildGrid();
 
 		GameObject root = new GameObject("GameCore", typeof(RectTransform));
 		root.AddComponent<Canvas>();
 		UIManager ui = root.AddComponent<UIManager>();
+		// The start view covers the game when Main activates (StartView.AfterLoad sets this again),
+		// so no move is taken while loading.
+		ui.IsStartView = true;
 		AnimationEffects effects = root.AddComponent<AnimationEffects>();
 		root.AddComponent<GameCore>();
 
@@ -213,7 +213,8 @@ public static class Scenes
 		box.offset = new Vector2(0f, -116f);
 		Anim(go, Clip("AppearShineGrid", 1f, 0.6f, "StartShineAnimation"));
 		grid.sortInLayer = go.AddComponent<SortInLayer>();
-		grid.sortInLayer._sortingLayer = 0;
+		// SortInLayer takes an index into SortingLayer.layers: the cake meshes go to "Grid".
+		grid.sortInLayer._sortingLayer = Array.FindIndex(SortingLayer.layers, layer => layer.name == "Grid");
 		grid.sortInLayer._orederInLayer = 1;
 		grid.backCell1 = Spr("backCell1");
 		grid.backCell2 = Spr("backCell2");
@@ -326,8 +327,6 @@ public static class Scenes
 		CakesManager manager = Add<CakesManager>("CakesManager", root);
 		int[] layers = { 3, 4, 4, 5, 5, 5, 6, 6, 6, 6, 7, 7 };
 		manager.Cakes = new List<Cake>();
-		manager.LevelCakes = new List<Cake>();
-		manager.CakesCells = new List<Cell>();
 		for (int i = 0; i < layers.Length; i++)
 		{
 			Cake cake = new Cake { Name = "cake_" + (i + 1), Number = i + 1 };
@@ -371,9 +370,7 @@ public static class Scenes
 
 	static Animation Message(string name, Component parent)
 	{
-		Animation message = Anim(Go(name, parent, false), Clip("ShowMessage", 0.4f), Clip("ShowMessageLong", 0.6f), Clip("HideMessage", 0.3f));
-		Txt("MessageText", message);
-		return message;
+		return Anim(Go(name, parent, false), Clip("ShowMessage", 0.4f), Clip("ShowMessageLong", 0.6f), Clip("HideMessage", 0.3f));
 	}
 
 	/// <summary>
@@ -389,8 +386,6 @@ public static class Scenes
 		mask.AddComponent<Canvas>();
 		manager.mask = Anim(mask, Clip("ShowMask", 0.3f));
 		manager.block = Go("HintBlock", manager, false);
-		// The items sit beside the panel (its background), not under it: the panel is hidden while
-		// no hint shows, and HintItem finds its Animation only on an active object.
 
 		// Invented prices (coins): a single hint, a bundle of NumInBundle (3) and an early unlock.
 		int[] coinsPrice = { 0, 10, 15, 15, 20, 20, 20, 30 };
@@ -401,6 +396,8 @@ public static class Scenes
 		// set: IndicateHintAvailability would show a hint whose preHint is still hidden.
 		int[] unlockLevel = new ProgressData().hintsStartUnlockLevel;
 		int[] visionLevel = { 0, 5, 5, 12, 99999999, 99999999, 21, 30 };
+		// The items sit beside the panel (their background), not under it: the panel is hidden while
+		// no hint shows, and HintItem finds its Animation only on an active object.
 		manager.hints = new List<HintItem>();
 		for (int i = 0; i < 8; i++)
 		{
@@ -488,6 +485,8 @@ public static class Scenes
 		saga.scrollRect.content = saga.sagaMap;
 		saga.pointSprites = new List<Sprite> { Spr("point_disable"), Spr("point_enable"), Spr("point_passed") };
 
+		// Invented: 4 map chunks (with as many cloud chunks) and 20 clouds, one per 23-level band as
+		// UpdateClouds expects.
 		saga.maps = new List<Image>();
 		saga.mapsPull = new List<GameObject>();
 		saga.cloudsPull = new List<GameObject>();
@@ -512,7 +511,6 @@ public static class Scenes
 			point.rect = At(point.GetComponent<RectTransform>(), n % 2 == 0 ? 150f : -150f, 200f + 120f * (n - 1));
 			point.animator = point.gameObject.AddComponent<Animator>();
 			point.Point = Img("Point", point);
-			point.Shine = Img("Shine", point);
 			point.Level = Txt("Level", point, n.ToString());
 			point.friends = new Image[3];
 			point.friendsPanes = new GameObject[3];
@@ -618,7 +616,6 @@ public static class Scenes
 		language.animation = Anim(language.gameObject, Clip("PanelLanguageOpen", 0.3f));
 		language.panel = Go("LanguagePanel", language);
 		language.currentLanguageText = Txt("currentLanguageText", language);
-		language.currentLanguageImage = Img("currentLanguageImage", language);
 		// The I2 language names of the term table (src/Resources/I2Languages.csv).
 		language.languages = new List<LanguageElement>
 		{
@@ -635,7 +632,6 @@ public static class Scenes
 		element.language = code;
 		element.name = name;
 		element.label = Txt("label", element, label);
-		element.image = Img("image", element);
 		return element;
 	}
 
@@ -671,7 +667,7 @@ public static class Scenes
 			item.id = ids[i];
 			item.amount = amounts[i];
 			item.price = prices[i];
-			item.buy_button = item.gameObject.AddComponent<Button>();
+			// Unread by the code; shows the pack's size.
 			item.name_label = Txt("name_label", item, amounts[i].ToString());
 			item.desc_label = Txt("desc_label", item);
 			item.price_label = Txt("price_label", item, prices[i]);
@@ -736,7 +732,6 @@ public static class Scenes
 		{
 			GalleryCake cake = At(Add<GalleryCake>("GalleryCake" + (i + 1), view.content), 400f * i, 0f);
 			cake.CakeImage = Img("CakeImage", cake);
-			cake.BackImage = Img("BackImage", cake);
 			cake.cake = cakes.Cakes[i];
 			view.galleryCakes.Add(cake);
 		}
@@ -759,7 +754,6 @@ public static class Scenes
 		{
 			Friend("FriendsPanelRow" + i, panel.FriendsContent);
 		}
-		panel.ButtonAddFriends = Btn("ButtonAddFriends", panel);
 		return panel;
 	}
 
