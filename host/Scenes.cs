@@ -55,12 +55,17 @@ public static class Scenes
 		loadManager.font_Fira = new Font("Fira");
 
 		MusicManager music = Add<MusicManager>("MusicManager");
-		music.gameObject.AddComponent<AudioSource>();
+		AudioSource musicSource = music.gameObject.AddComponent<AudioSource>();
 		music.backMusic = new AudioClip[]
 		{
 			Audio("background_saga", 30f), Audio("background_game_field", 30f), Audio("start_level", 1.5f),
 			Audio("level_complete", 2f), Audio("no_valid_moves", 2f)
 		};
+		// The track loops until the code changes or stops it (Grid stops no_valid_moves after its
+		// length). Invented: the source's own clip, which only MusicManager.Start plays, when music is on.
+		musicSource.loop = true;
+		musicSource.playOnAwake = false;
+		musicSource.clip = music.backMusic[0];
 
 		SoundManager sound = Add<SoundManager>("SoundManager");
 		sound.gameObject.AddComponent<AudioSource>();
@@ -394,7 +399,6 @@ public static class Scenes
 		// Invented: each hint shows, locked (with its unlock price), from the unlock level of the hint
 		// before it; back shows at 5, where Grid checks hints[1] to start its unlock. No preHint is
 		// set: IndicateHintAvailability would show a hint whose preHint is still hidden.
-		int[] unlockLevel = new ProgressData().hintsStartUnlockLevel;
 		int[] visionLevel = { 0, 5, 5, 12, 99999999, 99999999, 21, 30 };
 		// The items sit beside the panel (their background), not under it: the panel is hidden while
 		// no hint shows, and HintItem finds its Animation only on an active object.
@@ -408,7 +412,6 @@ public static class Scenes
 			hint.type = type;
 			hint.name = type.ToString();
 			hint.VisionLevel = visionLevel[i];
-			hint.StartUnlockLevel = unlockLevel[i];
 			hint.CoinsPrice = coinsPrice[i];
 			hint.BundlePrice = bundlePrice[i];
 			hint.UnlockPrice = unlockPrice[i];

@@ -140,8 +140,9 @@ public class FreeCoinsManager : MonoBehaviour {
 	public void ShowFreeCoinsButton(bool _visible)
 	{
 		// The main-screen button appears only for players at or above the unlock level who have
-		// never paid, and only when no cooldown timer is running.
-		if (_visible && GetTimeToFreeCoins() == 0 && ProgressManager.save.level >= freeCoinsUnlockLevel && ProgressManager.save.purchaseTotal == 0) 
+		// never paid, and only when no cooldown timer is running (OnTimerEnds comes while the ended
+		// timer still holds its last interval, at or just below zero).
+		if (_visible && GetTimeToFreeCoins() <= 0 && ProgressManager.save.level >= freeCoinsUnlockLevel && ProgressManager.save.purchaseTotal == 0) 
 		{
 			StartCoroutine(ShowAnimated());
 		}

@@ -60,8 +60,8 @@ public class FriendsAskPanel : MonoBehaviour {
 
 		if(FriendsList == null){
 			// The slot pool is cached on first open and never grows. Its size caps how many
-			// friends can be shown.
-			FriendsList = FriendsContent.GetComponentsInChildren<Friend> ();
+			// friends can be shown. Hidden slots count too, as the content is hidden while logged out.
+			FriendsList = FriendsContent.GetComponentsInChildren<Friend> (true);
 		}
 		for (int i = 0; i < FriendsList.Length; i++) {
 			FriendsList [i].gameObject.SetActive (false);

@@ -588,9 +588,8 @@ public class  Grid : MonoBehaviour
 		List<int> freePositions = FindFreeLogicPos ();
 		if (freePositions.Count > 0)
 		{
-			// Range(int, int) excludes the maximum and the result is already whole. The last free
-			// slot in the list is never picked, and with one free slot the index is 0.
-			int index = freePositions [Mathf.CeilToInt(UnityEngine.Random.Range (0, freePositions.Count - 1))];
+			// Range(int, int) excludes the maximum, so every free slot in the list can be picked.
+			int index = freePositions [UnityEngine.Random.Range (0, freePositions.Count)];
 			// Index comes from FindFreeLogicPos as i + j*Cells.Count, so modulo gives the column i
 			// and division gives the row j. For example, index 6 on a 4-wide grid gives (2, 1).
 			int x = index % Cells.Count;
@@ -1439,6 +1438,8 @@ public class  Grid : MonoBehaviour
 		{
 			SetGridLayerDown();
 
+			// An end that opens again on a new start goes on with its stored time, even one that ran out meanwhile.
+			bool resumed = ProgressManager.save.gameState == GameState.endGame;
 			ProgressManager.save.gameState = GameState.endGame;
 			ProgressManager.SaveData ();
 			
@@ -1447,6 +1448,10 @@ public class  Grid : MonoBehaviour
 			Invoke ("StopBackgroundMusic", MusicManager.Active.GetClipName ("no_valid_moves").length);
 			StartCoroutine (DeleteAll (false, 0.07f));
 			Statistic.Instance.SendEndGame ();
+			if (resumed)
+				GameTimer.AddTimer (Constant.endGameTimerId, GameTimer.GetHintAvailabilityTime (Constant.endGameTimerId.ToString ()), EndGameTimeTriggered);
+			else
+				SetEndGameTimer ();
 			
 		}
 		else
@@ -1620,6 +1625,8 @@ public class  Grid : MonoBehaviour
 				Cells [i] [j].AppearCell (Cells [i] [j].level);
 			}
 		}
+		ProgressManager.save.gameState = GameState.mainScene;
+		ProgressManager.SaveData ();
 		
 		Statistic.Instance.SendAfterEndGame ("Five Moves Back");
 	}

@@ -129,11 +129,12 @@ public class HintViewController : MonoBehaviour
 			break;
 		case HintState.locked:
 			this.hintIcon.color = new Color(1f, 1f, 1f, 1f);
-			this.hintInfo.text = I2.Loc.ScriptLocalization.Get("hint_text_need_level") + " " + this.hint.StartUnlockLevel;
+			this.hintInfo.text = I2.Loc.ScriptLocalization.Get("hint_text_need_level") + " " + this.hint.GetUnlockLevel();
 			this.hintUnlockPrice.text = this.hint.UnlockPrice.ToString();
 			this.hintLock.gameObject.SetActive(true);
 			this.hintTimer.gameObject.SetActive(false);
 			this.HintButtonUse.gameObject.SetActive(false);
+			this.HintButtonCantUse.gameObject.SetActive(false);
 			this.HintButtonWatchAd.gameObject.SetActive(false);
 			this.HintButtonBuy.gameObject.SetActive(false);
 			this.HintButtonBuyBundle.gameObject.SetActive(false);

@@ -219,11 +219,6 @@ public class HintsManager : MonoBehaviour {
 
 	public void HintWantToUse(HintType _type)
 	{
-        
-        // Locks the field before the switch, even when a case's precondition fails and nothing
-        // gets selected.
-        GameCore.lockField = true;
-
 		switch (_type)
 		{			
 			case HintType.back:
@@ -289,6 +284,10 @@ public class HintsManager : MonoBehaviour {
                 }
                 break;
 		}
+        // Only a selected hint holds the field (back locks it in its own effect); a hint that can't
+        // apply here selects nothing and leaves the board playable.
+        if (hintTypeNumber != (int)HintType.none)
+            GameCore.lockField = true;
 	}
 
     public void SetHintButtonChosen(HintType _type, bool pressed)

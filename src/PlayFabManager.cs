@@ -588,6 +588,8 @@ public class PlayFabManager : MonoBehaviour
         _newSave.isForceUpdate = false;
         ProgressManager.save = _newSave;
         Grid.Instance.LoadGrid();
+        Grid.Instance.Centroid();
+        GameCore.uiManager.UpdateAllUI();
         GameCore.hintsManager.LoadHintsSave();
 
         ProgressManager.SaveData();

@@ -328,8 +328,6 @@ public class Tutorial : MonoBehaviour
 		ProgresTutorial.Play("ShowMessage");
 		SoundManager.Active.PlayClip("slide_in");
         yield return new WaitForSeconds(0.5f);
-        // The field stays locked until EndStage7 unlocks it.
-        GameCore.lockField = true;
     }
 
     public void EndStage7()
@@ -352,7 +350,6 @@ public class Tutorial : MonoBehaviour
 		LevelUpTutorial.Play("ShowMessage");
 		SoundManager.Active.PlayClip("slide_in");
 		yield return new WaitForSeconds(0.5f);
-		GameCore.lockField = true;
 		yield return new WaitForSeconds(0.5f);
 		// Starts the level bar pulse, which runs until EndStage8 moves the stage past 8.
 		StartCoroutine(ProgressBlick());

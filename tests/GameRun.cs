@@ -22,7 +22,8 @@ public sealed class GameRun : IDisposable
 		protected override Assembly Load(AssemblyName name)
 		{
 			string path = Path.Combine(AppContext.BaseDirectory, name.Name + ".dll");
-			return name.Name == "Host" || name.Name == "Game" || name.Name == "Stubs" ? LoadFromAssemblyPath(path) : null;
+			// The formatter too: its type cache is static, and a shared one hands a later start the first start's save types.
+			return name.Name == "Host" || name.Name == "Game" || name.Name == "Stubs" || name.Name == "System.Runtime.Serialization.Formatters" ? LoadFromAssemblyPath(path) : null;
 		}
 	}
 
@@ -46,9 +47,19 @@ public sealed class GameRun : IDisposable
 		}
 	}
 
+	private static readonly string Root = Path.Combine(Path.GetTempPath(), "cakes-tests");
+
+	static GameRun()
+	{
+		if (Directory.Exists(Root))
+		{
+			Directory.Delete(Root, true);
+		}
+	}
+
 	public static string NewFolder()
 	{
-		string dir = Path.Combine(Path.GetTempPath(), "cakes-test-" + Guid.NewGuid().ToString("N"));
+		string dir = Path.Combine(Root, Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(dir);
 		return dir;
 	}

@@ -1,6 +1,7 @@
 // Stand-in for I2 Localization's LocalizationManager (I2.Loc): reads the game's term table
 // Resources/I2Languages.csv beside the program (header "Key,<language>,<language>...", RFC 4180
 // quoting) and translates terms into the current language; an unknown term or empty cell gives the term.
+// The chosen language is kept in PlayerPrefs, so it holds on the next start.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -14,6 +15,7 @@ namespace I2.Loc
 		static List<string> languages;
 		static Dictionary<string, List<string>> terms;
 		static string currentLanguage = "English";
+		const string LanguageKey = "I2 Language";
 
 		public static string TermsFile
 		{
@@ -22,13 +24,18 @@ namespace I2.Loc
 
 		public static string CurrentLanguage
 		{
-			get { return currentLanguage; }
+			get
+			{
+				Load();
+				return currentLanguage;
+			}
 			set
 			{
 				Load();
 				if (languages.Contains(value))
 				{
 					currentLanguage = value;
+					PlayerPrefs.SetString(LanguageKey, value);
 				}
 			}
 		}
@@ -75,6 +82,10 @@ namespace I2.Loc
 				return;
 			}
 			languages = rows[0].GetRange(1, rows[0].Count - 1);
+			if (languages.Contains(PlayerPrefs.GetString(LanguageKey)))
+			{
+				currentLanguage = PlayerPrefs.GetString(LanguageKey);
+			}
 			for (int i = 1; i < rows.Count; i++)
 			{
 				if (rows[i][0].Length > 0)

@@ -27,6 +27,7 @@ namespace UnityEngine
 		const double Eps = 1e-5;
 		const BindingFlags Declared = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 		static int lastId;
+		static bool inFrame;
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 		internal static readonly List<Component> components = new List<Component>();
 		internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
@@ -50,6 +51,7 @@ namespace UnityEngine
 
 		public static void RunFrame(float deltaTime)
 		{
+			inFrame = true;
 			Time.Advance(deltaTime);
 			SceneManager.ActivatePending();
 			foreach (Component c in components.ToArray())
@@ -87,6 +89,7 @@ namespace UnityEngine
 			objects.RemoveAll(g => g.destroyed);
 			components.RemoveAll(c => c.destroyed);
 			Input.EndFrame();
+			inFrame = false;
 		}
 
 		static void CallAll(bool update)
@@ -622,7 +625,8 @@ namespace UnityEngine
 					continue;
 				}
 				c.wait = y;
-				c.waitFrame = Time.frameCount;
+				// Host input between frames counts as the next frame's Update, where Unity handles a press.
+				c.waitFrame = Time.frameCount + (inFrame ? 0 : 1);
 				c.eof = y is WaitForEndOfFrame;
 				c.waitUntil = y is WaitForSeconds w ? Time.t + w.seconds : 0;
 				break;
