@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -197,6 +198,11 @@ public class Session
 		List<GameObject> named = Engine.AllGameObjects.Where(o => o.name == name).ToList();
 		foreach (GameObject go in named.Where(o => o.activeInHierarchy).Concat(named.Where(o => !o.activeSelf && (o.transform.parent == null || o.transform.parent.gameObject.activeInHierarchy))).Take(1))
 		{
+			Button button = go.GetComponent<Button>();
+			if (button != null && !button.interactable)
+			{
+				return name + " is not interactable\n";
+			}
 			foreach (MonoBehaviour behaviour in go.GetComponents<MonoBehaviour>())
 			{
 				MethodInfo info = behaviour.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
@@ -211,7 +217,12 @@ public class Session
 					Type type = info.GetParameters()[0].ParameterType;
 					args = new[] { type == typeof(string) ? arg : Convert.ChangeType(arg, type, CultureInfo.InvariantCulture) };
 				}
-				info.Invoke(behaviour, args);
+				// A method that returns IEnumerator runs as a coroutine, as Unity runs it.
+				IEnumerator routine = info.Invoke(behaviour, args) as IEnumerator;
+				if (routine != null)
+				{
+					behaviour.StartCoroutine(routine);
+				}
 				Wait(SettleTime);
 				return string.Empty;
 			}

@@ -274,11 +274,9 @@ public class ServicesTests
 			Assert.Contains("FACEBOOK: OnScore: {\"success\":true}", game.Log());
 			Assert.Contains("\"" + Me + "\": 4", File.ReadAllText(Path.Combine(game.DataDir, "facebook_session.json")));
 
-			// The reward panel's share: its button's target is not in the code; SharePhoto takes the picture.
+			// The reward panel's share takes the picture with SharePhoto.
 			Assert.True((bool)game.Get("GameCore.uiManager.levelUp.shareFacebook.gameObject.activeSelf"));
-			object facebook = game.Get("FacebookInGame.Instance");
-			facebook.GetType().GetMethod("StartCoroutine", new[] { typeof(IEnumerator) }).Invoke(facebook, new[] { facebook.GetType().GetMethod("SharePhoto").Invoke(facebook, null) });
-			game.Do("wait 1");
+			game.Do("click FacebookInGame SharePhoto");
 			Assert.True(File.Exists(Path.Combine(game.DataDir, "sharePhoto.png")));
 			string log = game.Log();
 			Assert.Contains("Facebook stand-in: FeedShare", log.Substring(log.IndexOf("FACEBOOK: SharePhoto:")));
