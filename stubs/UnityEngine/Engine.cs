@@ -122,24 +122,6 @@ namespace UnityEngine
 			}
 		}
 
-		// Forgets every object, scene, coroutine and timer, as a fresh start of the player (for tests).
-		public static void Reset()
-		{
-			foreach (GameObject g in objects)
-			{
-				g.destroyed = true;
-				g.comps.ForEach(c => c.destroyed = true);
-			}
-			objects.Clear();
-			components.Clear();
-			coroutines.Clear();
-			invokes.Clear();
-			destroyQueue.Clear();
-			SceneManager.ResetAll();
-			Time.ResetAll();
-			Input.ResetAll();
-			PlayerPrefs.Unload();
-		}
 
 		// ---- lifecycle
 

@@ -66,14 +66,6 @@ namespace UnityEngine.SceneManagement
 			return d;
 		}
 
-		internal static void ResetAll()
-		{
-			scenes.Clear();
-			pending.Clear();
-			building = null;
-			activeScene = NewUntitled();
-		}
-
 		// Host-facing: the scene `name` is made by running `build`.
 		public static void RegisterScene(string name, Action build)
 		{

@@ -28,13 +28,6 @@ namespace UnityEngine
 			frameCount++;
 		}
 
-		internal static void ResetAll()
-		{
-			t = unscaled = 0;
-			deltaTime = unscaledDeltaTime = 0f;
-			frameCount = 0;
-			timeScale = 1f;
-		}
 	}
 
 	public static class Random
@@ -83,14 +76,6 @@ namespace UnityEngine
 			up.UnionWith(down);
 			down.Clear();
 			pressedNow = releasedNow = false;
-		}
-
-		internal static void ResetAll()
-		{
-			EndFrame();
-			up.Clear();
-			held = false;
-			mousePosition = Vector3.zero;
 		}
 
 		public static bool GetKeyDown(KeyCode key) => down.Contains(key);
@@ -186,7 +171,6 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void Unload() => prefs = null;
 		static string Escape(string s) => s.Replace("\\", "\\\\").Replace("\t", "\\t").Replace("\n", "\\n").Replace("\r", "\\r");
 
 		static string Unescape(string s)
