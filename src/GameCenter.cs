@@ -9,7 +9,6 @@ public class GameCenter : MonoBehaviour {
     public static string leaderboardId = "fancycakes.level";
     public static string comboboardId = "fancycakes.combos";
     public static string achievementCakeId = "fancycakes.complete_cake";
-    public static string achievementDepthId = "fancycakes.depth_";
 
     private void Start(){
         // Signs in silently on start only if an earlier sign-in succeeded.

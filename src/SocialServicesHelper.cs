@@ -13,6 +13,6 @@ public static class SocialServicesHelper
 	/// </summary>
 	public static void CheckAchievementsDepth(int depth)
 	{
-		GameCenter.ReportAchievement(100, GameCenter.achievementDepthId + depth);
+		GameCenter.ReportAchievement(100, "depth_" + depth);
 	}
 }

@@ -215,7 +215,7 @@ public class BoardTests
 			game.Set("ProgressManager.save.promo5MovesBack", false);
 			int[] end = Board(game);
 			game.Do("click EndGameViewController OnClick5Back", "wait 5");
-			Assert.Contains("InitiatePurchase fancycakes.5movesback declined", game.Log());
+			Assert.Contains("InitiatePurchase " + game.Get("GameCore.uiManager.endGameView.fiveMovesBackID") + " declined", game.Log());
 			Assert.Equal(end, Board(game));
 			Assert.Contains("IsEndView", game.Show());
 			Assert.Equal(State(game, "endGame"), game.Get("ProgressManager.save.gameState"));

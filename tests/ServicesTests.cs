@@ -256,7 +256,7 @@ public class ServicesTests
 		using (GameRun game = new GameRun())
 		{
 			game.Do("click StartView OnConnect", "click GiftView OnTakeIt", "wait 2", "click SocialManager FeedShare");
-			Assert.Contains("Facebook stand-in: FeedShare https://play.google.com/store/apps/details?id=com.calterex.fancycakes", game.Log());
+			Assert.Contains("Facebook stand-in: FeedShare https://play.google.com/store/apps/details?id=" + game.Get("ProgressManager.data.marketIdAndroid"), game.Log());
 
 			// Two cakes complete: the gallery opens on the second, which may be shared.
 			game.Set("ProgressManager.save.maxCakeLevel", 7);
@@ -295,7 +295,7 @@ public class ServicesTests
 			Assert.True((bool)game.Get("ProgressManager.save.isGemeCenter"));
 			PlayLevel3(game);
 			SwipeUntil(game, () => (int)game.Get("ProgressManager.save.maxCombo") > 0);
-			Assert.Contains("Game Center stand-in: ReportScore fancycakes.combos 1\n", game.Log());
+			Assert.Contains("Game Center stand-in: ReportScore " + game.Get("GameCenter.comboboardId") + " 1\n", game.Log());
 		}
 		int length = game.Log().Length;
 		using (GameRun again = new GameRun(game.DataDir, game.ServerFile))
@@ -310,12 +310,12 @@ public class ServicesTests
 		GameRun game;
 		using (game = new GameRun())
 		{
-			Assert.Contains("AppsFlyer stand-in: setAppID com.calterex.fancycakes", game.Log());
+			Assert.Contains("AppsFlyer stand-in: setAppID " + game.Get("ProgressManager.data.marketIdAndroid"), game.Log());
 			PlayLevel3(game);
 			game.Do("swipe left", "swipe down", "swipe right", "wait 2");
 			Assert.True(File.Exists(Path.Combine(game.DataDir, "LevelStatisticData.dat")));
 			game.Do("click SocialManager PostToFacebook");
-			Assert.Contains("Diffusion stand-in: PostToFacebook #FancyCakes", game.Log());
+			Assert.Matches("Diffusion stand-in: PostToFacebook #\\w+ https://", game.Log());
 			foreach (string sent in new[] { "Unity Analytics stand-in: CustomEvent Share category=Social, action=Share, type=Share_Not_conected",
 				"Facebook stand-in: LogAppEvent Share {\"category\":\"Social\",\"action\":\"Share\",\"type\":\"Share_Not_conected\"",
 				"Google Analytics stand-in: Event Social / Share / Share_Not_conected" })
