@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.Loader;
 using Xunit;
@@ -95,6 +96,19 @@ public sealed class GameRun : IDisposable
 	public string Show()
 	{
 		return Do("show");
+	}
+
+	/// <summary>
+	/// The board's four rows as `show` prints them (row 0 on top), one a line.
+	/// </summary>
+	public string Board()
+	{
+		return BoardOf(Show());
+	}
+
+	public static string BoardOf(string screen)
+	{
+		return string.Join("\n", screen.Split('\n').SkipWhile(l => l != "board:").Skip(1).Take(4));
 	}
 
 	/// <summary>

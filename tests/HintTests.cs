@@ -60,13 +60,6 @@ public class HintTests
 		return (int)hint.GetType().GetMethod("GetAvailability").Invoke(hint, null);
 	}
 
-	static string Board(GameRun game)
-	{
-		string[] lines = game.Show().Split('\n');
-		int at = System.Array.IndexOf(lines, "board:");
-		return string.Join("\n", lines.Skip(at + 1).Take(4));
-	}
-
 	static int Cell(string board, int x, int y)
 	{
 		return int.Parse(board.Split('\n')[y].Split(' ', System.StringSplitOptions.RemoveEmptyEntries)[x]);
@@ -87,17 +80,17 @@ public class HintTests
 			game.Set("ProgressManager.save.maxCakeLevel", 6);
 			game.Do(NewBoard(5));
 			Assert.Equal("hidden", State(game, "back"));
-			string board = Board(game);
+			string board = game.Board();
 			game.Do("swipe left");
-			Assert.NotEqual(board, Board(game));
+			Assert.NotEqual(board, game.Board());
 			Assert.True((bool)game.Get("GameCore.lockField"));
 			game.Do("wait 1");
 			Assert.Contains("PlayClip hint_unlock", game.Log());
 			Assert.Contains("HintItem_back/quantity/quantityText: 3", game.Show());
 			Assert.Equal("available", State(game, "back"));
-			board = Board(game);
+			board = game.Board();
 			game.Do("swipe right");
-			Assert.NotEqual(board, Board(game));
+			Assert.NotEqual(board, game.Board());
 		}
 	}
 
@@ -156,23 +149,23 @@ public class HintTests
 			game.Do(Buy("deletor", "OnButtonBuyBundle"));
 			game.Do(Buy("swap", "OnButtonBuyBundle"));
 			game.Do(Buy("levelUp", "OnButtonUnlock"));
-			string board = Board(game);
+			string board = game.Board();
 			Assert.Equal(0, Cell(board, 1, 0));
 			game.Do(Use("creator"));
 			game.Do("tap 1 0", "wait 1");
-			Assert.Equal(30, Cell(Board(game), 1, 0));
+			Assert.Equal(30, Cell(game.Board(), 1, 0));
 			Assert.True(Cell(board, 3, 3) > 0);
 			game.Do(Use("deletor"));
 			game.Do("tap 3 3");
-			Assert.Equal(0, Cell(Board(game), 3, 3));
+			Assert.Equal(0, Cell(game.Board(), 3, 3));
 			Assert.NotEqual(Cell(board, 0, 0), Cell(board, 3, 1));
 			game.Do(Use("swap"));
 			game.Do("tap 0 0", "tap 3 1", "wait 1");
-			Assert.Equal(Cell(board, 3, 1), Cell(Board(game), 0, 0));
-			Assert.Equal(Cell(board, 0, 0), Cell(Board(game), 3, 1));
+			Assert.Equal(Cell(board, 3, 1), Cell(game.Board(), 0, 0));
+			Assert.Equal(Cell(board, 0, 0), Cell(game.Board(), 3, 1));
 			game.Do(Use("levelUp"));
 			game.Do("tap 2 3", "wait 1");
-			Assert.Equal(Cell(board, 2, 3) + 1, Cell(Board(game), 2, 3));
+			Assert.Equal(Cell(board, 2, 3) + 1, Cell(game.Board(), 2, 3));
 			Assert.False((bool)game.Get("GameCore.lockField"));
 			Assert.Equal(new[] { 2, 2, 2, 2 }, new[] { "creator", "deletor", "swap", "levelUp" }.Select(h => Count(game, h)));
 		}
@@ -189,12 +182,12 @@ public class HintTests
 		using (GameRun game = StartAt(30, 3))
 		{
 			game.Do(Buy("back", "OnButtonBuyBundle"));
-			string board = Board(game);
+			string board = game.Board();
 			game.Do("swipe right");
-			Assert.Equal(31, Cell(Board(game), 3, 3));
+			Assert.Equal(31, Cell(game.Board(), 3, 3));
 			game.Do(Use("back"));
 			game.Do("wait 2");
-			Assert.Equal(board, Board(game));
+			Assert.Equal(board, game.Board());
 			Assert.Equal(2, Count(game, "back"));
 			Assert.False((bool)game.Get("GameCore.lockField"));
 		}
@@ -209,9 +202,9 @@ public class HintTests
 			game.Do("click HintItem_back OnClick", "click HintViewController OnButtonBuyBundle");
 			Assert.True((bool)game.Get("GameCore.uiManager.hintModal.HintButtonCantUse.gameObject.activeSelf"));
 			game.Do("click HintViewController OnButtonUse");
-			string board = Board(game);
+			string board = game.Board();
 			game.Do("swipe left");
-			Assert.NotEqual(board, Board(game));
+			Assert.NotEqual(board, game.Board());
 			Assert.Equal(3, Count(game, "back"));
 		}
 	}
@@ -230,10 +223,10 @@ public class HintTests
 			}
 			Assert.Equal("empty", State(game, "back"));
 			game.Do("swipe left");
-			string board = Board(game);
+			string board = game.Board();
 			game.Do(Use("back"));
 			game.Do("wait 2");
-			Assert.Equal(board, Board(game));
+			Assert.Equal(board, game.Board());
 			Assert.Equal(0, Count(game, "back"));
 		}
 	}

@@ -31,15 +31,9 @@ public class LevelTests
 		return done();
 	}
 
-	private static string Board(GameRun game)
-	{
-		string[] lines = game.Show().Split('\n');
-		return string.Join("\n", lines.Skip(Array.IndexOf(lines, "board:") + 1).Take(4));
-	}
-
 	private static int[] Levels(GameRun game)
 	{
-		return Regex.Matches(Board(game), @"\d+").Cast<Match>().Select(m => int.Parse(m.Value)).ToArray();
+		return Regex.Matches(game.Board(), @"\d+").Cast<Match>().Select(m => int.Parse(m.Value)).ToArray();
 	}
 
 	private static object Property(object o, string name)
@@ -93,9 +87,9 @@ public class LevelTests
 			Assert.True(Active(game, "GameCore.uiManager.sagaView.sagaNextLevelPanel"));
 			game.Do("click SagaView OnPressNewLevel", "wait 2", "click Tutorial EndStage0", "wait 2");
 			Assert.Equal("tutorial", State(game));
-			string board = Board(game);
+			string board = game.Board();
 			game.Do("swipe left", "swipe up");
-			Assert.Equal(board, Board(game));
+			Assert.Equal(board, game.Board());
 			Assert.Equal(1, game.Get("ProgressManager.save.tutorialStage"));
 			game.Do("swipe right", "wait 2", "swipe up", "wait 2", "swipe left", "wait 2");
 			Assert.Equal(4, game.Get("ProgressManager.save.tutorialStage"));

@@ -68,11 +68,6 @@ public class OptionsTests
 		Assert.Equal(clip, Music(game));
 	}
 
-	static string Board(string screen)
-	{
-		return string.Join(" ", screen.Split('\n').SkipWhile(l => l != "board:").Skip(1).Take(4));
-	}
-
 	static string SourceFolder()
 	{
 		string dir = AppContext.BaseDirectory;
@@ -121,10 +116,10 @@ public class OptionsTests
 		using (GameRun game = new GameRun())
 		{
 			game.Do("click StartView OnPlay", "click SagaPoint1 OnPointPress", "click SagaView OnPressNewLevel", "click Tutorial EndStage0", "swipe right");
-			Assert.Matches("[1-9]", Board(game.Show()));
+			Assert.Matches("[1-9]", game.Board());
 			string screen = game.Do(Options + "OnOptionButton", Options + "ButtonClearField", "show");
 			Assert.DoesNotContain("IsOptions", screen);
-			Assert.DoesNotMatch("[1-9]", Board(screen));
+			Assert.DoesNotMatch("[1-9]", GameRun.BoardOf(screen));
 		}
 	}
 

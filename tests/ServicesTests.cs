@@ -21,11 +21,6 @@ public class ServicesTests
 		return Text(game, "GameCore.uiManager.MoneyText");
 	}
 
-	private static string Board(GameRun game)
-	{
-		return string.Join("\n", game.Show().Split('\n').SkipWhile(l => l != "board:").Take(5));
-	}
-
 	// The stand-in server's account of a Facebook user, or with null of the guest.
 	private static JsonElement Account(GameRun game, string facebookId)
 	{
@@ -149,7 +144,7 @@ public class ServicesTests
 			a.Do("click StartView OnConnect", "click GiftView OnTakeIt", "wait 2");
 			PlayLevel3(a);
 			a.Do("swipe left", "swipe down", "swipe right", "wait 2");
-			board = Board(a);
+			board = a.Board();
 			money = Money(a);
 		}
 		using (GameRun b = new GameRun(dirB, server))
@@ -159,23 +154,23 @@ public class ServicesTests
 			Assert.Equal(3, b.Get("ProgressManager.save.level"));
 			Assert.Equal("3", Text(b, "GameCore.uiManager.LevelText"));
 			Assert.Equal(money, Money(b));
-			Assert.Equal(board, Board(b));
+			Assert.Equal(board, b.Board());
 			// The merged board plays on.
 			b.Do("click StartView OnPlay");
 			ClaimDailyGift(b);
-			SwipeUntil(b, () => Board(b) != board, 4);
-			Assert.NotEqual(board, Board(b));
+			SwipeUntil(b, () => b.Board() != board, 4);
+			Assert.NotEqual(board, b.Board());
 		}
 		using (GameRun a = new GameRun(dirA, server))
 		{
 			a.Do("click StartView OnPlay");
 			ClaimDailyGift(a);
 			a.Do("swipe up", "swipe left", "swipe down", "swipe right", "swipe up", "wait 2");
-			board = Board(a);
+			board = a.Board();
 		}
 		using (GameRun b = new GameRun(dirB, server))
 		{
-			Assert.Equal(board, Board(b));
+			Assert.Equal(board, b.Board());
 		}
 	}
 
@@ -191,11 +186,11 @@ public class ServicesTests
 		{
 			PlayLevel3(b);
 			b.Do("swipe left", "swipe down", "swipe right", "swipe up", "wait 2");
-			string board = Board(b);
+			string board = b.Board();
 			Assert.True(long.Parse(Cloud(b, "saveNum")) < (long)b.Get("ProgressManager.save.saveNum"));
 			b.Do("click OptionViewController OnOptionButton", "click OptionViewController ButtonFacebookClick");
 			Assert.Equal(3, b.Get("ProgressManager.save.level"));
-			Assert.Equal(board, Board(b));
+			Assert.Equal(board, b.Board());
 			Assert.Equal("3", Cloud(b, "level"));
 		}
 	}
@@ -354,7 +349,7 @@ public class ServicesTests
 		{
 			Assert.Equal(3, again.Get("ProgressManager.save.level"));
 			Assert.Equal(money, Money(again));
-			Assert.Contains(" 3 ", Board(again));
+			Assert.Contains(" 3 ", again.Board());
 		}
 	}
 }
