@@ -132,6 +132,12 @@ public class EndGameViewController : MonoBehaviour {
         SoundManager.Active.PlayClip("event_save_cake");
         // The field restarts keeping the cake only once the save clip has finished.
         yield return new WaitForSeconds(mainAnim["SaveCake"].length);
+        Trigger endTimer = GameTimer.GetTimer(Constant.endGameTimerId);
+        if (endTimer != null)
+        {
+            endTimer.DestroyTrigger();
+        }
+        GameTimer.SetHintAvailability(Constant.endGameTimerId.ToString(), 0);
         Grid.Instance.Restart(true);
         Statistic.Instance.SendAfterEndGame("Save Cake");
     }

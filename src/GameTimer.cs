@@ -131,6 +131,7 @@ public class GameTimer : MonoBehaviour
     void OnApplicationQuit()
     {
         ProgressManager.SaveData();
+        ProgressManager.RealSaveAll();
         Grid.Instance.SaveBackMoves(Grid.Instance.backMoves);
         Debug.Log("Quiting...");
     }

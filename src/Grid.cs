@@ -1438,8 +1438,6 @@ public class  Grid : MonoBehaviour
 		{
 			SetGridLayerDown();
 
-			// An end that opens again on a new start goes on with its stored time, even one that ran out meanwhile.
-			bool resumed = ProgressManager.save.gameState == GameState.endGame;
 			ProgressManager.save.gameState = GameState.endGame;
 			ProgressManager.SaveData ();
 			
@@ -1448,10 +1446,7 @@ public class  Grid : MonoBehaviour
 			Invoke ("StopBackgroundMusic", MusicManager.Active.GetClipName ("no_valid_moves").length);
 			StartCoroutine (DeleteAll (false, 0.07f));
 			Statistic.Instance.SendEndGame ();
-			if (resumed)
-				GameTimer.AddTimer (Constant.endGameTimerId, GameTimer.GetHintAvailabilityTime (Constant.endGameTimerId.ToString ()), EndGameTimeTriggered);
-			else
-				SetEndGameTimer ();
+			SetEndGameTimer ();
 			
 		}
 		else

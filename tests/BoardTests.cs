@@ -11,13 +11,14 @@ public class BoardTests
 	static readonly int[] EndBoard = { 5, 6, 5, 6, 6, 5, 6, 5, 5, 6, 5, 6, 7, 8, 7, 0 };
 
 	/// <summary>
-	/// A first start writes a level-3 board (rows top to bottom) with the game's own saver and quits;
+	/// A first start quits, then writes a level-3 board (rows top to bottom) with the game's own saver;
 	/// returns the data folder and the server file.
 	/// </summary>
 	static string[] SaveBoard(int[] rows)
 	{
 		using (GameRun game = new GameRun())
 		{
+			game.Do("quit");
 			game.Set("ProgressManager.save.level", 3);
 			game.Set("ProgressManager.save.maxCakeLevel", 10);
 			game.Set("ProgressManager.save.gameState", State(game, "mainScene"));
@@ -26,7 +27,6 @@ public class BoardTests
 			Type saver = save.GetType().Assembly.GetType("CoreSaver");
 			saver.GetMethod("setSaveFileName").Invoke(null, new object[] { "SaveData.dat" });
 			saver.GetMethod("SaveBinaryData").Invoke(null, new[] { save });
-			game.Do("quit");
 			return new[] { game.DataDir, game.ServerFile };
 		}
 	}
@@ -71,6 +71,14 @@ public class BoardTests
 		return ((IEnumerable)game.Get("Grid.Instance.startCells")).Cast<object>().Select(c => Field(c, "LayerCakeMesh"))
 			.Select(mesh => mesh.GetType().GetProperty("gameObject").GetValue(mesh))
 			.Count(go => (bool)go.GetType().GetProperty("activeSelf").GetValue(go));
+	}
+
+	// The end-game timer's hour passes at once, and three seconds of play follow.
+	static void RunOutTheEndTimer(GameRun game)
+	{
+		object timer = ((IDictionary)game.Get("GameTimer._timers"))[0];
+		timer.GetType().GetField("interval").SetValue(timer, 1f);
+		game.Do("wait 3");
 	}
 
 	static float Bar(GameRun game)
@@ -165,7 +173,7 @@ public class BoardTests
 	[Theory]
 	[InlineData(true)]
 	[InlineData(false)]
-	public void SaveCakeRestartsWithTheTopCakeFreeOrForCoins(bool promo)
+	public void SaveCakeRestartsWithTheTopCakeFreeOrForCoinsAndStopsTheEndTimer(bool promo)
 	{
 		using (GameRun game = AtTheEndView())
 		{
@@ -182,6 +190,8 @@ public class BoardTests
 			Assert.Equal(promo ? 3 : 0, game.Get("ProgressManager.save.money3"));
 			Assert.Equal(promo ? 0 : 5, game.Get("ProgressManager.save.money4"));
 			Assert.False((bool)game.Get("ProgressManager.save.promoSaveCake"));
+			RunOutTheEndTimer(game);
+			Assert.DoesNotContain("Trigered!", game.Log());
 		}
 	}
 
@@ -274,7 +284,29 @@ public class BoardTests
 	}
 
 	[Fact]
-	public void TheEndViewTimerSavesTheCakeWhenItRunsOut()
+	public void AQuitRightAfterALevelUpKeepsTheRaisedCakes()
+	{
+		string[] saved;
+		int[] board;
+		// A level-3 board one merge short of level 4, whose new level raises its 3s.
+		using (GameRun game = Play(SaveBoard(new[] { 4, 4, 0, 0, 0, 0, 0, 0, 0, 0, 0, 3, 0, 0, 3, 0 })))
+		{
+			game.Set("ProgressManager.save.currentScore", 639);
+			game.Do("key Left", "wait 4", "click LevelUpControl OnNextLevelClick", "wait 3", "click SagaView OnPressNewLevel", "wait 3");
+			board = Board(game);
+			Assert.Equal(4, game.Get("ProgressManager.save.level"));
+			Assert.DoesNotContain(3, board);
+			game.Do("quit");
+			saved = new[] { game.DataDir, game.ServerFile };
+		}
+		using (GameRun game = Play(saved))
+		{
+			Assert.Equal(board, Board(game));
+		}
+	}
+
+	[Fact]
+	public void TheEndViewTimerSavesTheCakeInPlayAndStartsAFullHourAgainWhenItRanOutWhileClosed()
 	{
 		string[] saved;
 		using (GameRun game = AtTheEndView())
@@ -293,6 +325,10 @@ public class BoardTests
 		using (GameRun game = new GameRun(saved[0], saved[1]))
 		{
 			game.Do("click StartView OnPlay", "wait 3");
+			Assert.Contains("IsEndView", game.Show());
+			Assert.InRange((float)Field(((IDictionary)game.Get("GameTimer._timers"))[0], "interval"), 3590, 3600);
+			RunOutTheEndTimer(game);
+			Assert.Contains("Trigered!", game.Log());
 			Assert.DoesNotContain("IsEndView", game.Show());
 			Assert.Equal(8, Board(game)[0]);
 			Assert.Equal(2, Shown(game));
