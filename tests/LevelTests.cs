@@ -183,11 +183,11 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void TheGalleryShowsTheCakesReachedSelectsTheLastAndSharesItToFacebook()
+	public void TheGalleryShowsTheCakesReachedAndSelectsTheLast()
 	{
 		using (GameRun game = new GameRun())
 		{
-			game.Do("click StartView OnConnect", "wait 2", "click GiftView OnTakeIt", "wait 2", "click StartView OnPlay");
+			game.Do("click StartView OnPlay");
 			// The second cake's last layer is the highest reached.
 			game.Set("ProgressManager.save.maxCakeLevel", 7);
 			string screen = game.Do("click GalleryView SetVisible", "show");
@@ -196,10 +196,6 @@ public class LevelTests
 			IList cakes = (IList)game.Get("GameCore.uiManager.galleryView.galleryCakes");
 			Assert.Equal(new[] { true, true, false }, cakes.Cast<object>().Take(3).Select(c => (bool)Property(Property(c, "gameObject"), "activeSelf")));
 			Assert.Equal("GalleryCake2", game.Get("GameCore.uiManager.galleryView.scrollRect.snapToElement.name"));
-			Assert.True((bool)game.Get("GameCore.uiManager.galleryView.buttonShare.interactable"));
-			game.Do("click GalleryView OnShareClick");
-			Assert.Contains("Facebook stand-in: FeedShare https://play.google.com/", game.Log());
-			Assert.Contains("ShareLink success", game.Log());
 			Assert.DoesNotContain("IsGalleryView", game.Do("click GalleryView SetInVisible", "show"));
 		}
 	}

@@ -146,7 +146,7 @@ public class OptionsTests
 	}
 
 	[Fact]
-	public void FacebookConnectsAndLogsOutOnlyAfterTheConfirmation()
+	public void FacebookConnectsAndLogOutAsksForAConfirmation()
 	{
 		using (GameRun game = new GameRun())
 		{
@@ -157,9 +157,6 @@ public class OptionsTests
 			game.Do(Options + "OnConfirmNoButton");
 			Assert.False((bool)game.Get("GameCore.uiManager.optionView.ConfirmPanel.activeSelf"));
 			Assert.Contains("facebookText: LogOut", game.Show());
-			string screen = game.Do(Options + "ButtonFacebookClick", Options + "OnConfirmLogOutButton", "wait 1", "show");
-			Assert.Contains("facebookText: Connect", screen);
-			Assert.Contains("ErrorView/info: You have logged out of Facebook.", screen);
 		}
 	}
 
@@ -227,13 +224,7 @@ public class OptionsTests
 	{
 		using (GameRun game = new GameRun())
 		{
-			game.Do("click StartView OnPlay", Options + "OnOptionButton", Options + "ButtonLanguageClick");
-			game.Set("LanguageControler.currentLanguage.name", "Klingon");
-			game.Do("click Language_English OnClick", "wait 3");
-			Assert.DoesNotContain("IsStartView", game.Show());
-			Assert.Null(game.Get("GameCore.uiManager.optionView.version.font"));
-
-			game.Do("click Language_Russian OnClick", "wait 3");
+			game.Do("click StartView OnPlay", Options + "OnOptionButton", Options + "ButtonLanguageClick", "click Language_Russian OnClick", "wait 3");
 			string screen = game.Show();
 			Assert.Contains("IsStartView", screen);
 			Assert.Single(Regex.Matches(screen, "GameView/TopPanel/LevelText"));

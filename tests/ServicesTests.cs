@@ -336,6 +336,7 @@ public class ServicesTests
 			Assert.Contains("IsErrorView", game.Show());
 			Assert.Equal("No internet connection. Please try again later.", Text(game, "GameCore.uiManager.errorView.info"));
 			game.Do("click ErrorView OnOkClick");
+			Assert.DoesNotContain("IsErrorView", game.Show());
 			PlayLevel3(game);
 			game.Do("swipe left", "swipe down", "swipe right", "wait 2");
 			money = Money(game);

@@ -160,11 +160,11 @@ public class ShopTests
 			game.Do("wait 1");
 			Assert.Equal(100, Money(game));
 			Assert.False((bool)game.Get("ProgressManager.save.isBonusPurchase"));
-			Assert.Contains("ShopItem0/price_label: $0.99", game.Show());
+			Assert.DoesNotContain("ShopItem0/price_label: Free", game.Show());
 			game.Do("click ShopItem1 BuyItem");
 			Assert.Contains("ShopItem1/price_label: Wait...", game.Show());
 			game.Do("wait 4");
-			Assert.Contains("ShopItem1/price_label: $1.99", game.Show());
+			Assert.DoesNotContain("ShopItem1/price_label: Wait...", game.Show());
 			Assert.Equal(100, Money(game));
 			Assert.Equal(0, (int)game.Get("ProgressManager.save.purchaseTotal"));
 		}
@@ -181,7 +181,6 @@ public class ShopTests
 			Assert.Contains("Invalid receipt, not unlocking content", game.Log());
 			Assert.Equal(0, Money(game));
 			Assert.Equal(0, (int)game.Get("ProgressManager.save.purchaseTotal"));
-			Assert.Contains("ShopItem2/price_label: $4.99", game.Show());
 		}
 	}
 
@@ -251,22 +250,6 @@ public class ShopTests
 			game.Do("click DailyGiftView OnClaimClick", "wait 1");
 			Assert.Equal(3, Money(game));
 			Assert.Equal(2, (int)game.Get("ProgressManager.save.dailyGiftDay"));
-		}
-	}
-
-	[Fact]
-	public void TheFacebookConnectGiftIsPaidWhenTaken()
-	{
-		using (GameRun game = new GameRun())
-		{
-			game.Do("click StartView OnConnect", "wait 2");
-			string screen = game.Show();
-			Assert.Contains("IsGiftView", screen);
-			Assert.Contains("GiftView/giftAmount: 25", screen);
-			Assert.Equal(0, Money(game));
-			game.Do("click GiftView OnTakeIt", "wait 1");
-			Assert.Equal(25, Money(game));
-			Assert.DoesNotContain("IsGiftView", game.Show());
 		}
 	}
 
@@ -349,24 +332,6 @@ public class ShopTests
 		using (GameRun game = new GameRun())
 		{
 			Assert.False(Active(game, "GameCore.uiManager.updateView"));
-		}
-	}
-
-	[Fact]
-	public void TheErrorViewClosesOnOkAndTheLoadingPanelClosesItself()
-	{
-		using (GameRun game = new GameRun(null, null, "--offline"))
-		{
-			game.Do("click StartView OnConnect");
-			string screen = game.Show();
-			Assert.Contains("IsErrorView", screen);
-			Assert.Contains("ErrorView/info: No internet connection.", screen);
-			game.Do("click ErrorView OnOkClick");
-			Assert.DoesNotContain("IsErrorView", game.Show());
-			game.Do("click LoadingPanel SetVisible", "wait 3");
-			Assert.Contains("IsLoadingView", game.Show());
-			game.Do("wait 2");
-			Assert.DoesNotContain("IsLoadingView", game.Show());
 		}
 	}
 

@@ -94,7 +94,6 @@ namespace UnityEngine
 		public bool Play() => clip != null && Play(clip.name);
 		public bool Play(string name) => Start(name, true);
 		public void Blend(string name) => Start(name, false);
-		public void CrossFade(string name) => Start(name, false);
 		public void Stop() => states.ForEach(Reset);
 		public void Rewind() => states.ForEach(s => s.time = 0);
 
@@ -110,10 +109,6 @@ namespace UnityEngine
 			{
 				Reset(this[name]);
 			}
-		}
-
-		public void Sample()
-		{
 		}
 
 		bool Start(string name, bool stopOthers)

@@ -36,7 +36,6 @@ namespace UnityEngine
 		}
 
 		public void Pause() => paused = playing;
-		public void UnPause() => paused = false;
 
 		public void Stop()
 		{

@@ -54,26 +54,6 @@ namespace UnityEngine
 		ARGB32 = 5
 	}
 
-	public enum TextAnchor
-	{
-		UpperLeft,
-		UpperCenter,
-		UpperRight,
-		MiddleLeft,
-		MiddleCenter,
-		MiddleRight,
-		LowerLeft,
-		LowerCenter,
-		LowerRight
-	}
-
-	public enum RenderMode
-	{
-		ScreenSpaceOverlay,
-		ScreenSpaceCamera,
-		WorldSpace
-	}
-
 	public enum KeyCode
 	{
 		None = 0,

@@ -10,7 +10,6 @@ namespace UnityEngine
 	{
 		// No field initialisers here or in Component: components may be made with GetUninitializedObject.
 		internal bool destroyed, dying;
-		internal int instanceId;
 		string objectName;
 
 		public Object()
@@ -23,7 +22,6 @@ namespace UnityEngine
 			set { objectName = value; }
 		}
 
-		public int GetInstanceID() => instanceId != 0 ? instanceId : (instanceId = Engine.NextId());
 		public override string ToString() => IsNull(this) ? "null" : name + " (" + GetType().FullName + ")";
 		public override bool Equals(object other) => other == null ? IsNull(this) : ReferenceEquals(this, other) || (other is Object o && IsNull(this) && IsNull(o));
 		public override int GetHashCode() => RuntimeHelpers.GetHashCode(this);
@@ -35,7 +33,6 @@ namespace UnityEngine
 		internal Object CloneRaw()
 		{
 			Object c = (Object)MemberwiseClone();
-			c.instanceId = 0;
 			c.destroyed = c.dying = false;
 			return c;
 		}

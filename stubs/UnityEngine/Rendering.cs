@@ -38,7 +38,6 @@ namespace UnityEngine
 			}
 		}
 
-		public Color32[] GetPixels32() => (Color32[])pixels.Clone();
 		public void SetPixels32(Color32[] colors) => Array.Copy(colors, pixels, Math.Min(colors.Length, pixels.Length));
 
 		public void Apply()
@@ -68,18 +67,6 @@ namespace UnityEngine
 			{
 				iw = BigEndian(data, 16);
 				ih = BigEndian(data, 20);
-			}
-			else if (data != null && data.Length > 4 && data[0] == 0xFF && data[1] == 0xD8)
-			{
-				for (int i = 2; i + 9 < data.Length && data[i] == 0xFF; i += 2 + (data[i + 2] << 8 | data[i + 3]))
-				{
-					if (data[i + 1] >= 0xC0 && data[i + 1] <= 0xC3)
-					{
-						ih = data[i + 5] << 8 | data[i + 6];
-						iw = data[i + 7] << 8 | data[i + 8];
-						break;
-					}
-				}
 			}
 			if (iw <= 0 || ih <= 0)
 			{
@@ -267,7 +254,6 @@ namespace UnityEngine
 
 	public class Camera : Behaviour
 	{
-		public float orthographicSize = 5f;
 		public bool orthographic = true;
 		public RenderTexture targetTexture;
 
@@ -302,8 +288,6 @@ namespace UnityEngine
 		public Camera worldCamera;
 		public int sortingOrder;
 		public string sortingLayerName = "Default";
-		public bool overrideSorting;
-		public RenderMode renderMode;
 	}
 
 	public sealed class Font : Object

@@ -46,7 +46,7 @@ namespace UnityEngine
 
 	public static class Input
 	{
-		static readonly HashSet<KeyCode> down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>(), nextUp = new HashSet<KeyCode>();
+		static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
 		static bool held, pressedNow, releasedNow;
 		public static Vector3 mousePosition;
 		public static DeviceOrientation deviceOrientation = DeviceOrientation.Portrait;
@@ -72,19 +72,14 @@ namespace UnityEngine
 
 		internal static void EndFrame()
 		{
-			up.Clear();
-			up.UnionWith(down);
 			down.Clear();
 			pressedNow = releasedNow = false;
 		}
 
 		public static bool GetKeyDown(KeyCode key) => down.Contains(key);
-		public static bool GetKey(KeyCode key) => down.Contains(key);
-		public static bool GetKeyUp(KeyCode key) => up.Contains(key);
 		public static bool GetMouseButtonDown(int button) => button == 0 && pressedNow;
 		public static bool GetMouseButtonUp(int button) => button == 0 && releasedNow;
 		public static bool GetMouseButton(int button) => button == 0 && (held || pressedNow);
-		public static int touchCount => 0;
 	}
 
 	public static class Application
@@ -209,8 +204,6 @@ namespace UnityEngine
 		public static void SetInt(string key, int value) => Prefs[key] = value;
 		public static void SetFloat(string key, float value) => Prefs[key] = value;
 		public static void SetString(string key, string value) => Prefs[key] = value ?? "";
-		public static bool HasKey(string key) => Prefs.ContainsKey(key);
-		public static void DeleteKey(string key) => Prefs.Remove(key);
 		public static void DeleteAll() => Prefs.Clear();
 	}
 

@@ -30,12 +30,6 @@ namespace UnityEngine
 			set { localPos = parentTf == null ? value : value - parentTf.position; }
 		}
 
-		public Quaternion localRotation
-		{
-			get { return localRot; }
-			set { localRot = value; }
-		}
-
 		public Quaternion rotation
 		{
 			get { return parentTf == null ? localRot : parentTf.rotation * localRot; }
@@ -46,12 +40,6 @@ namespace UnityEngine
 		{
 			get { return rotation.eulerAngles; }
 			set { rotation = Quaternion.Euler(value); }
-		}
-
-		public Vector3 localEulerAngles
-		{
-			get { return localRot.eulerAngles; }
-			set { localRot = Quaternion.Euler(value); }
 		}
 
 		public Vector3 localScale
@@ -67,8 +55,6 @@ namespace UnityEngine
 		}
 
 		public Transform root => parentTf == null ? this : parentTf.root;
-		public int childCount => children.Count;
-		public Transform GetChild(int index) => children[index];
 		public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 		public void SetParent(Transform p) => SetParent(p, true);
 
@@ -150,8 +136,6 @@ namespace UnityEngine
 	{
 		public Vector2 sizeDelta;
 		public Vector2 pivot = new Vector2(0.5f, 0.5f);
-		public Vector2 anchorMin = new Vector2(0.5f, 0.5f);
-		public Vector2 anchorMax = new Vector2(0.5f, 0.5f);
 
 		internal RectTransform()
 		{

@@ -45,8 +45,6 @@ namespace UnityEngine.UI
 	{
 		public string text = "";
 		public Font font;
-		public int fontSize = 14;
-		public TextAnchor alignment;
 	}
 
 	public class Image : MaskableGraphic
@@ -59,21 +57,9 @@ namespace UnityEngine.UI
 			Filled
 		}
 
-		public enum FillMethod
-		{
-			Horizontal,
-			Vertical,
-			Radial90,
-			Radial180,
-			Radial360
-		}
-
 		float fill = 1f;
 		public Sprite sprite;
 		public Type type;
-		public FillMethod fillMethod = FillMethod.Radial360;
-		public int fillOrigin;
-		public bool preserveAspect;
 
 		public float fillAmount
 		{
@@ -175,8 +161,6 @@ namespace UnityEngine.UI
 				}
 			}
 		}
-
-		public void StopMovement() => velocity = Vector2.zero;
 
 		// Inertia: the content keeps moving with a velocity that decays each frame.
 		protected virtual void LateUpdate()
