@@ -217,19 +217,12 @@ public class Session
 					Type type = info.GetParameters()[0].ParameterType;
 					args = new[] { type == typeof(string) ? arg : Convert.ChangeType(arg, type, CultureInfo.InvariantCulture) };
 				}
-				// A method that returns IEnumerator runs as a coroutine, as Unity runs it; an exception
-				// is logged and the frames go on, as the engine does with a button's handler.
-				try
+				// Called as the engine calls scripts (an exception is logged and the frames go on); a
+				// method that returns IEnumerator runs as a coroutine, as Unity runs it.
+				IEnumerator routine = Engine.Call(behaviour, info, args) as IEnumerator;
+				if (routine != null)
 				{
-					IEnumerator routine = info.Invoke(behaviour, args) as IEnumerator;
-					if (routine != null)
-					{
-						behaviour.StartCoroutine(routine);
-					}
-				}
-				catch (TargetInvocationException e)
-				{
-					UnityEngine.Debug.LogException(e.InnerException ?? e);
+					behaviour.StartCoroutine(routine);
 				}
 				Wait(SettleTime);
 				return string.Empty;

@@ -412,7 +412,7 @@ namespace UnityEngine
 		}
 
 		// Calls the method as Unity calls scripts: an exception is logged, not passed on.
-		internal static object Call(object target, MethodInfo m, object[] args)
+		public static object Call(object target, MethodInfo m, object[] args)
 		{
 			try
 			{
