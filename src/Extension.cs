@@ -28,14 +28,18 @@ public static class Extension
     }
 
     /// <summary>
-    /// A null array yields null, whereas the IEnumerable overload yields an empty string.
+    /// A null array yields null and an empty one an empty string, whereas the IEnumerable overload
+    /// yields an empty string for both.
     /// </summary>
     public static string Delimit<T>(this T[] array, string delimiter)
     {
         if (array != null)
         {
             var builder = new StringBuilder();
-            builder.Append(array[0]);
+            if (array.Length > 0)
+            {
+                builder.Append(array[0]);
+            }
             for (var i = 1; i < array.Length; i++)
             {
                 builder.Append(delimiter);
@@ -159,7 +163,8 @@ public static class Extension
     {
         var sign = current.RaySide (origin);
         // 57.29578 is 180/π, turning the Acos result into degrees from 0 to 180.
-        var angle = 57.29578f * Mathf.Acos (Vector2.Dot (origin.normalized, current.normalized));
+        var dir = new Vector2 (origin.z - origin.x, origin.w - origin.y);
+        var angle = 57.29578f * Mathf.Acos (Vector2.Dot (dir.normalized, current.normalized));
 
         // The negative side of the ray is mirrored to 360 minus the angle.
         return (sign < 0) ? 360 - angle : angle;
@@ -193,7 +198,7 @@ public static class Extension
     {
         foreach (var v in values)
         {
-            list.Concat (v);
+            list = list.Concat (v).ToList ();
         }
 
         return list;
@@ -208,14 +213,13 @@ public static class Extension
     }
 
     /// <summary>
-    /// Integer Random.Range excludes its upper bound, so index i is always swapped with a lower
-    /// index.
+    /// Integer Random.Range excludes its upper bound, so i + 1 lets index i also stay in place.
     /// </summary>
     public static IList<T> Shuffle<T> (this IList<T> val)
     {
         for (var i = val.Count - 1; i > 0; i--)
         {
-            val = val.Swap (UnityEngine.Random.Range (0, i), i);
+            val = val.Swap (UnityEngine.Random.Range (0, i + 1), i);
         }
 
         return val;
@@ -257,9 +261,10 @@ public static class Extension
         var half = list.Count / 2;
         if (half >= 1)
         {
-            var left = list.Slice (0, half).MergeSort (comparer);
-            var right = list.Slice (half).MergeSort (comparer);
-            IList<T> sorted = new T [list.Count];
+            // Lists, not the arrays that Slice gives, so Shift and Add can change their length.
+            var left = new List<T> (list.Slice (0, half).MergeSort (comparer));
+            var right = new List<T> (list.Slice (half).MergeSort (comparer));
+            IList<T> sorted = new List<T> (list.Count);
 
             while ((left.Count > 0) && (right.Count > 0))
             {
