@@ -104,7 +104,7 @@ public class CakesManager : MonoBehaviour {
 
     /// <summary>
     /// Levels are 1-based into the flat sprite list; levels past the end wrap around. With 8
-    /// sprites, level 10 gives index 10%8-1 = 1.
+    /// sprites, level 10 gives index (10-1)%8 = 1, and level 16 the last sprite, index 7.
     /// </summary>
     public Sprite GetSpriteByLevel(int _level)
     {
@@ -121,8 +121,7 @@ public class CakesManager : MonoBehaviour {
             return CakesSprites[_level-1];
         }
         else {
-            // When the level is an exact multiple of the count, the index becomes -1 and throws.
-            return CakesSprites[(_level % CakesSprites.Count)-1];
+            return CakesSprites[(_level - 1) % CakesSprites.Count];
         }
     }
 
@@ -196,8 +195,8 @@ public class CakesManager : MonoBehaviour {
 			return CakesLayerType[_level];
 		}
 		else {
-			// The wrapped key is 0 for exact multiples of the count, and the table has no key 0.
-			return CakesLayerType[(_level % CakesSprites.Count)];
+			// Wraps as GetSpriteByLevel does: an exact multiple of the count gives the last key.
+			return CakesLayerType[(_level - 1) % CakesSprites.Count + 1];
 		}
 	}
 

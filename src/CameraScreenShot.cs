@@ -40,6 +40,7 @@ public class CameraScreenShot : MonoBehaviour {
 			RenderTexture.active = null;
 			Destroy(rt);
 			byte[] bytes = screenShot.EncodeToPNG();
+			Destroy(screenShot);
 			File.WriteAllBytes(path, bytes);
 
 			Debug.Log("Took screenshot path: " + path);
@@ -75,6 +76,7 @@ public class CameraScreenShot : MonoBehaviour {
 		RenderTexture.active = null;
 		Destroy(rt);
 		byte[] bytes = screenShot.EncodeToPNG();
+		Destroy(screenShot);
 		File.WriteAllBytes(path, bytes);
 	}
 }

@@ -243,7 +243,7 @@ public class Cell : MonoBehaviour, ITouchable
     {
         shouldStopFearAnimation = true;
         animation.Stop("FearCell");
-        this.gameObject.transform.rotation = new Quaternion(0, 0, 0, 0);
+        this.gameObject.transform.rotation = Quaternion.identity;
         this.gameObject.transform.localScale = new Vector3(1, 1, 1);
     }
 

@@ -64,8 +64,8 @@ public class Gradient : BaseMeshEffect
 		        }
 
 		        // Reciprocal height: bottom -50 and top 50 give 0.01, so a vertex at y 0 blends at
-		        // 0.5.
-		        var uiElementHeight = 1f / (topY - bottomY);
+		        // 0.5. A flat element blends every vertex at 0.
+		        var uiElementHeight = topY > bottomY ? 1f / (topY - bottomY) : 0f;
 
 		        var vertex = new UIVertex();
 		        for (int i = 0; i < helper.currentVertCount; ++i)
@@ -94,7 +94,7 @@ public class Gradient : BaseMeshEffect
 		            }
 		        }
 
-		        var uiElements = 1f / (topX - bottomX);
+		        var uiElements = topX > bottomX ? 1f / (topX - bottomX) : 0f;
 
 				var v = new UIVertex();
 				for (int i = 0; i < helper.currentVertCount; ++i)

@@ -1607,8 +1607,8 @@ public class  Grid : MonoBehaviour
 		GameTimer.SetHintAvailability (Constant.endGameTimerId.ToString (), 0);
 		
 		// The field is rebuilt from LevelQueue[0], the oldest snapshot kept, which is up to
-		// maxBackMoves moves back. All undo entries newer than it are left in the lists while the
-		// counter restarts at 0.
+		// maxBackMoves moves back. Every undo entry is for a move after it, so the history is then
+		// cleared and the counter restarts at 0.
 		backMovesCounter = 0;
 		
 		
@@ -1620,6 +1620,7 @@ public class  Grid : MonoBehaviour
 				Cells [i] [j].AppearCell (Cells [i] [j].level);
 			}
 		}
+		ClearSavedMoves ();
 		ProgressManager.save.gameState = GameState.mainScene;
 		ProgressManager.SaveData ();
 		

@@ -250,10 +250,11 @@ public class Tutorial : MonoBehaviour
 		downText.gameObject.SetActive(true);
 		downText.text = I2.Loc.ScriptLocalization.Get("tutorial_down_text_1");
 		// Stage 6 is set before unlocking, so the next move reaches the stage 6 branch of
-		// CheckTutorialMove.
+		// CheckTutorialMove. The unlock comes before Stage6, which locks the field again until
+		// its new cake is on the board.
 		ProgressManager.save.tutorialStage = 6;
-		StartCoroutine(Stage6());
 		GameCore.lockField = false;
+		StartCoroutine(Stage6());
 	}
 
 	public void StartNewCakeTutorial()

@@ -164,19 +164,20 @@ public class UIManager : MonoBehaviour
 	IEnumerator SetLevelBarAfterTime(float _time, LevelBarController _levelIndicator, float _delay)
 	{
 		yield return new WaitForSeconds(_delay);
-        // This coroutine replaces the one held in scoreCoroutine, so a later UpdateLevelBar stops
-        // this bar through that handle, not the first bar's.
-        if (scoreCoroutine != null)
-            StopCoroutine(scoreCoroutine);
+        // The second bar's animation takes the place of this coroutine in scoreCoroutine2, so a
+        // later UpdateLevelBar stops it through that handle, and the first bar's animation runs on
+        // to its end value.
+        if (scoreCoroutine2 != null)
+            StopCoroutine(scoreCoroutine2);
 
-        scoreCoroutine = StartCoroutine(SetLevelBarWithTime(_time, _levelIndicator));
+        scoreCoroutine2 = StartCoroutine(SetLevelBarWithTime(_time, _levelIndicator));
 	}
 	#endregion
 	#region Update him
 
 	public void UpdateGameScore()
 	{
-		ScoreText.text = ProgressManager.GetDifficulty().ToString();
+		ScoreText.text = ProgressManager.save.gameScore.ToString();
     }
 
     public void UpdateLevelText()
@@ -204,8 +205,8 @@ public class UIManager : MonoBehaviour
 		int i = 0;
 		int sum = 0;
 		// Adds cake layer counts until they reach maxCakeLevel, leaving i as the cake that holds
-		// it.
-		while (i < CakesManager.Instance.Cakes.Count && sum < ProgressManager.save.maxCakeLevel)
+		// it; the first cake at least, so a maxCakeLevel of 0 gives it an empty fill.
+		while (i < CakesManager.Instance.Cakes.Count && (i == 0 || sum < ProgressManager.save.maxCakeLevel))
 		{
 			i++;
 			sum += CakesManager.Instance.Cakes[i - 1].Layers.Count;
@@ -324,6 +325,7 @@ public class UIManager : MonoBehaviour
 			}
 			else
 				Debug.LogError("LoadImage " + img.name + " error: " + www.error);
+			www.Dispose();
 		}
 		else
 			Debug.LogError("LoadImage no network");

@@ -14,13 +14,13 @@ public class BoardTests
 	/// A first start quits, then writes a level-3 board (rows top to bottom) with the game's own saver;
 	/// returns the data folder and the server file.
 	/// </summary>
-	static string[] SaveBoard(int[] rows)
+	static string[] SaveBoard(int[] rows, int maxCakeLevel = 10)
 	{
 		using (GameRun game = new GameRun())
 		{
 			game.Do("quit");
 			game.Set("ProgressManager.save.level", 3);
-			game.Set("ProgressManager.save.maxCakeLevel", 10);
+			game.Set("ProgressManager.save.maxCakeLevel", maxCakeLevel);
 			game.Set("ProgressManager.save.gameState", State(game, "mainScene"));
 			game.Set("ProgressManager.save.cellLevels", Enumerable.Range(0, 16).Select(i => rows[i % 4 * 4 + i / 4]).ToList());
 			object save = game.Get("ProgressManager.save");
@@ -109,6 +109,10 @@ public class BoardTests
 			Assert.Equal(2, Undo(game));
 			Assert.True(Bar(game) > bar);
 			Assert.Equal(16, Shown(game));
+			// Both bars end at the score's share of the level, and the label shows the game score.
+			game.Do("wait 2");
+			Assert.Equal((float)game.Get("GameCore.uiManager.levelBar2.curPercent"), Bar(game));
+			Assert.Equal(game.Get("ProgressManager.save.gameScore").ToString(), game.Get("GameCore.uiManager.ScoreText.text"));
 		}
 	}
 
@@ -119,6 +123,25 @@ public class BoardTests
 		{
 			game.Do("key Left");
 			Assert.Equal(new[] { 4, 4, 4, 3 }, Board(game).Take(4));
+		}
+	}
+
+	[Fact]
+	public void LevelsPastTheLastLayerWrapAroundAndARecordOfNoCakeLeavesTheStarsEmpty()
+	{
+		// The scene's cakes hold 64 layers, so two 127s merge into the last layer again.
+		using (GameRun game = Play(SaveBoard(new[] { 127, 127, 0, 0, 5, 6, 5, 6, 6, 5, 6, 5, 5, 6, 5, 6 }, 127)))
+		{
+			game.Do("key Left", "wait 5");
+			Assert.Equal(128, Board(game)[0]);
+			Assert.Equal(128, game.Get("ProgressManager.save.maxCakeLevel"));
+			Assert.DoesNotContain("Exception", game.Log());
+		}
+		using (GameRun game = Play(SaveBoard(EndBoard, 0)))
+		{
+			game.Do("wait 1");
+			Assert.Equal(0f, game.Get("GameCore.uiManager.LevelStar1.fillAmount"));
+			Assert.DoesNotContain("Exception", game.Log());
 		}
 	}
 
@@ -214,6 +237,12 @@ public class BoardTests
 			game.Do("wait 2");
 			Assert.Equal(EndBoard, Board(game));
 			Assert.DoesNotContain("IsEndView", game.Show());
+			// The undo history from before the board brought back is gone: a back hint undoes the last move.
+			game.Set("ProgressManager.save.money2", 1);
+			game.Do("click HintItem_back OnClick", "click HintViewController OnButtonBuyBundle", "click HintViewController HintClose", "key Down");
+			int[] down = Board(game);
+			game.Do("key Left", "click HintItem_back OnClick", "click HintViewController OnButtonUse", "wait 2");
+			Assert.Equal(down, Board(game));
 		}
 	}
 
