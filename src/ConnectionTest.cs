@@ -79,7 +79,7 @@ public class ConnectionTest : MonoBehaviour
             HttpWebRequest myRequest = (HttpWebRequest)WebRequest.Create(GetRandomSource());
             myRequest.Timeout = 2000;
             myRequest.Credentials = CredentialCache.DefaultNetworkCredentials;
-            HttpWebResponse myResponse = (HttpWebResponse)myRequest.GetResponse();
+            using HttpWebResponse myResponse = (HttpWebResponse)myRequest.GetResponse();
 
             if (myResponse.StatusCode == HttpStatusCode.OK)
             {
@@ -121,10 +121,10 @@ public class ConnectionTest : MonoBehaviour
                     using (StreamReader stream = new StreamReader(response.GetResponseStream()))
                     {
                         char[] cs = new char[80];
-                        stream.Read(cs, 0, cs.Length);
-                        foreach (char ch in cs)
+                        int read = stream.Read(cs, 0, cs.Length);
+                        for (int i = 0; i < read; i++)
                         {
-                            HtmlText += ch;
+                            HtmlText += cs[i];
                         }
                     }
                 }

@@ -378,7 +378,7 @@ public class FacebookInGame : MonoBehaviour {
 	}
 
 	public void GetFriendsLists(){
-		FB.API ("/me/friends", HttpMethod.GET, OnFriendsLists);
+		FB.API ("/me/friends?fields=id,name,picture", HttpMethod.GET, OnFriendsLists);
 	}
 
 	private void OnFriendsLists(IGraphResult result){
@@ -396,8 +396,8 @@ public class FacebookInGame : MonoBehaviour {
 			foreach (object result2 in queryData){
 
 				Dictionary<string,object> dict2 = (Dictionary<string,object>) result2;
-				// Each entry must carry picture.data; an entry without it throws and stops the
-				// whole list.
+				// Each entry must carry picture.data, which the request asks for; an entry without
+				// it throws and stops the whole list.
 				Dictionary<string,object> picDict = (Dictionary<string,object>) dict2["picture"];
 				Dictionary<string,object> _friendDict = (Dictionary<string,object>)picDict["data"];
 
@@ -430,6 +430,10 @@ public class FacebookInGame : MonoBehaviour {
 	}
 
 	private void OnInvitableFriends(IGraphResult result){
+		if (result.Error != null) {
+			Log ("OnInvitableFriends: Error "+result.Error);
+			return;
+		}
 		Log ("OnInvitableFriendsLists "+result.RawResult.ToString ());
 
 		Dictionary<string,object> dict = Json.Deserialize(result.RawResult) as Dictionary<string,object>;
@@ -659,5 +663,6 @@ public class FacebookInGame : MonoBehaviour {
 			Log ("OnLoadPicture: No Picture... Set default");
 			_image.sprite = defaultPic;
 		}
+		url.Dispose ();
 	}
 }

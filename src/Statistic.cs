@@ -136,7 +136,10 @@ public class Statistic : MonoBehaviour {
 	}
 
 	public void UpdateInGameStats(MoveDirection _move, List<List<Cell>> _cells) {
+		// Both records time the move from the same last move.
+		float _lastTime = lastTime;
 		UpdateStatistic (levelStatistic, _move, _cells);
+		lastTime = _lastTime;
 		UpdateStatistic (totalStatistic, _move, _cells);
 		SaveStatistic ();
 	}
@@ -160,8 +163,8 @@ public class Statistic : MonoBehaviour {
 			break;
 		}
 
-		// lastTime is shared by both level and total records and is set by the first call; the
-		// second call in a pair adds almost zero time.
+		// lastTime is shared by both level and total records; UpdateInGameStats gives each call
+		// the same start.
 		if (lastTime != 0.0f) {
 			_stat.movesTimeTotal += (Time.realtimeSinceStartup - lastTime);
 		}
@@ -354,7 +357,7 @@ public class Statistic : MonoBehaviour {
 	public void SendFriendsAdded() {
 		totalStatistic.joinedFriendsTotal++;
 		SendCustom ("Social", "Friends", "Added", 1);
-		PlayFabManager.LogEvent ("Friends_Asked_1");
+		PlayFabManager.LogEvent ("Friends_Added_1");
 		PlayFabManager.UpdateLeaderBoard ("Total Friends joined", totalStatistic.joinedFriendsTotal);
 	}
 

@@ -276,10 +276,9 @@ namespace Ads
 		public static List<IAds> SortedInterstitialList()
 		{
 			Log(" SortedInterstitialList...");
-			// The interstitial list is ordered by video priority, not by interstitial priority.
 			InterstitialAdsList.Sort(delegate(IAds p, IAds q)
 			{
-				return p.GetVideoPriority().CompareTo(q.GetVideoPriority());
+				return p.GetInterstitialPriority().CompareTo(q.GetInterstitialPriority());
 			});
 			return InterstitialAdsList;
 		}

@@ -1,7 +1,7 @@
 namespace Ads
 {
 	/// <summary>
-	/// What AdManager asks of each ad network adapter; AdBase supplies GetName and GetVideoPriority.
+	/// What AdManager asks of each ad network adapter; AdBase supplies GetName and the two priorities.
 	/// </summary>
 	public interface IAds
 	{
@@ -12,6 +12,7 @@ namespace Ads
 		bool GetInterstitialReady();
 		void ShowInterstitalAds();
 		int GetVideoPriority();
+		int GetInterstitialPriority();
 	}
 
 	/// <summary>
