@@ -31,8 +31,8 @@ public class CoinGenerator : MonoBehaviour {
 		_instance = GetComponent<CoinGenerator>();
 
 		CoinsPull = new List<Coin>();
-		// The pool size is fixed by the CoinsTransform list in the scene; it never grows, so a
-		// burst larger than the list drops the extra coins.
+		// The pool size is fixed by the CoinsTransform list in the scene; it never grows, so in a
+		// burst larger than the list the extra coins are credited at once, without flying.
 		foreach (RectTransform rt in CoinsTransform) 
 		{
 			Coin c = new Coin();
@@ -59,8 +59,7 @@ public class CoinGenerator : MonoBehaviour {
 			if (!_coin.inUse)
 				return _coin;
 		}
-		// Null means every coin is in flight; callers skip the coin, and its money is never
-		// credited.
+		// Null means every coin is in flight; callers then credit its money at once.
 		return null;
 	}
 
@@ -130,6 +129,9 @@ public class CoinGenerator : MonoBehaviour {
 			hash.Add ("oncompleteparams", NewCoin);
 			
 			iTween.MoveTo (NewCoin.rectTransform.gameObject, hash);
+		}
+		else {
+			MoneyControl.AddMoney (add_money);
 		}
 
 
@@ -207,6 +209,9 @@ public class CoinGenerator : MonoBehaviour {
 			hash.Add ("oncompleteparams", NewCoin);
 			
 			iTween.MoveTo (NewCoin.rectTransform.gameObject, hash);
+		}
+		else {
+			MoneyControl.AddMoney (add_money);
 		}
 		
 		

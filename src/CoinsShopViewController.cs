@@ -141,7 +141,7 @@ public class CoinsShopViewController : ShopViewController
 			freeCoinsButton.interactable = false;
 			// If the reward never arrives, the panel is refreshed after 4 s so the button does not
 			// stay in its waiting state.
-			StartCoroutine (UpdateShopDelay ());
+			StartCoroutine ("UpdateShopDelay");
 		}
 	}
 

@@ -13,6 +13,7 @@ public class ErrorView : MonoBehaviour {
 
     public void SetVisible() {
         GameCore.uiManager.IsErrorView = true;
+        CancelInvoke("Hide");
         this.gameObject.SetActive(true);
         animation.PlayFromStart("ModalOpen");
         SoundManager.Active.PlayClip("slide_in");

@@ -10,6 +10,7 @@ public class GiftView : MonoBehaviour {
 
     GiftType type;
     int amount;
+    bool isTaken;
 
     public Animation animation;
     public Text giftAmount;
@@ -39,12 +40,19 @@ public class GiftView : MonoBehaviour {
         amount = _amount;
         type = _type;
         giftAmount.text = amount.ToString();
+        isTaken = false;
 
         SetVisible();
     }
 
+    /// <summary>
+    /// A gift is taken once; a second tap while the dialog closes does nothing.
+    /// </summary>
     public void OnTakeIt() {
-        StartCoroutine(TakeGift());
+        if (!isTaken) {
+            isTaken = true;
+            StartCoroutine(TakeGift());
+        }
     }
 
     /// <summary>

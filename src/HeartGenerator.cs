@@ -37,7 +37,7 @@ public class HeartGenerator : MonoBehaviour {
 
 		HeartsPull = new List<Heart>();
 		// The pool size is fixed by HeartsTransform. When every heart is in flight, GenerateHeart
-		// drops the request and those lives are never added.
+		// adds the lives at once, without a flying heart.
 		foreach (RectTransform rt in HeartsTransform) 
 		{
 			Heart c = new Heart();
@@ -101,6 +101,9 @@ public class HeartGenerator : MonoBehaviour {
 			hash.Add ("oncompleteparams", NewHeart);
 			
 			iTween.MoveTo (NewHeart.rectTransform.gameObject, hash);
+		}
+		else {
+			LivesControl.AddLives (add_heart);
 		}
 		
 		

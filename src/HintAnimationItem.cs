@@ -18,7 +18,8 @@ public class HintAnimationItem : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Reverses both animations; the hide delay uses only the first clip's length.
+	/// Reverses both animations; the hide delay uses the first clip's length, or the second's when
+	/// there is no first.
 	/// </summary>
 	public void PlayBackward(){
 		gameObject.SetActive(true);
@@ -26,7 +27,8 @@ public class HintAnimationItem : MonoBehaviour {
 			animation.PlayFromEnd(animation.clip.name);
 		if (animation2 != null)
 			animation2.PlayFromEnd(animation2.clip.name);
-		Invoke ("HideAll", animation[animation.clip.name].length);
+		Animation timing = animation != null ? animation : animation2;
+		Invoke ("HideAll", timing[timing.clip.name].length);
 	}
 
 	/// <summary>

@@ -84,6 +84,8 @@ public class HintViewController : MonoBehaviour
 		{
 			this.isVisible = true;
 			GameCore.uiManager.IsHintView = true;
+			// A close still under way must not hide the panel opened again.
+			base.CancelInvoke("Hide");
 			base.gameObject.SetActive(true);
 			this.SetViewByState(this.hint.state);
 			this.animation.PlayFromStart("ModalOpen");

@@ -117,8 +117,8 @@ public class HintsManager : MonoBehaviour {
         if (animation.IsPlaying("HintPanelIdle"))
         {
             // Waits out the rest of the current idle loop, for example length 2.0 and time 0.5
-            // gives 1.5 seconds, so the pulse stops at a clean frame.
-            yield return new WaitForSeconds(animation["HintPanelIdle"].length - animation["HintPanelIdle"].time);
+            // (or 2.5 in the second loop) gives 1.5 seconds, so the pulse stops at a clean frame.
+            yield return new WaitForSeconds(animation["HintPanelIdle"].length - animation["HintPanelIdle"].time % animation["HintPanelIdle"].length);
             animation.Stop();
         }
     } 
@@ -318,6 +318,8 @@ public class HintsManager : MonoBehaviour {
 
     public void MaskVisible(string _layer)
     {
+        // A hide still pending from the last deselection must not hide the mask shown again.
+        CancelInvoke("HideMask");
         mask.gameObject.SetActive(true);
         mask.PlayFromStart("ShowMask");
 

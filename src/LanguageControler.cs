@@ -118,8 +118,7 @@ public class LanguageControler : MonoBehaviour
             LoadManager.Instance.FontSelect(LocalizationManager.CurrentLanguage);
             LoadManager.Instance.LoadMainScene();          
         } else {
-            // name here is this controller's object name, not the requested language.
-            Debug.LogError("NO language = " + name);
+            Debug.LogError("NO language = " + newLang.name);
         }
     }
 

@@ -16,8 +16,9 @@ public class LoadingPanel : MonoBehaviour {
         animation.PlayFromStart("ModalOpen");
         SoundManager.Active.PlayClip("slide_in");
 
-        // Each show starts a new timer; an earlier timer can still close a panel that was reopened
-        // later.
+        // Each show starts a new timer in place of an earlier show's timer and pending hide.
+        StopAllCoroutines();
+        CancelInvoke("Hide");
         StartCoroutine(HideAfter(5));
     }
 

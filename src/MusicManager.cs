@@ -84,9 +84,9 @@ public class MusicManager : MonoBehaviour {
 
     public AudioClip GetClipName(string stateName) {
         if (!string.IsNullOrEmpty(stateName)) {
-            // First throws when no clip name contains stateName. An empty name returns null, which
-            // PlayClip skips.
-            return backMusic.First((AudioClip clip) => {
+            // No clip whose name contains stateName, or an empty name, returns null, which PlayClip
+            // skips.
+            return backMusic.FirstOrDefault((AudioClip clip) => {
                 return clip.ToString().Contains(stateName);
             });
         }
@@ -116,7 +116,8 @@ public class MusicManager : MonoBehaviour {
 
     public void FadeForTime(float _time)
     {
-        if (ProgressManager.save.isMusic) {            
+        // Muted music (volume 0) stays muted.
+        if (ProgressManager.save.isMusic && _mainSource.volume != 0) {            
             StopAllCoroutines();
             StartCoroutine(FadeDuringTime(_time));
         }

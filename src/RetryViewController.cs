@@ -69,7 +69,7 @@ public class RetryViewController : MonoBehaviour
 			StartCoroutine (UpdateShopCoroutine ());
 		}
 		else {
-			SetFullAllOpened ();
+			UpdateTimer ();
 		}
 	}
 
@@ -172,6 +172,10 @@ public class RetryViewController : MonoBehaviour
 			UpdateContent ();
 
 			Statistic.Instance.SendLostHeart ();
+		}
+		else {
+			// No life was taken: the timer coroutine stopped by LostAHeart starts again.
+			UpdateContent ();
 		}
 	}
 

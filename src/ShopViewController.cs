@@ -16,6 +16,8 @@ public class ShopViewController : MonoBehaviour {
         {
             GameCore.uiManager.IsShop = true;
             isVisible = true;
+            // A close still under way must not hide the shop opened again.
+            CancelInvoke("Hide");
             gameObject.SetActive(true);
             // The object is activated before UpdateShop, since the heart shop returns early while
             // inactive.

@@ -14,8 +14,11 @@ public class UpdateView : MonoBehaviour {
 
     public int Reward = 25;
 
+    bool isUpdating;
+
     public void SetVisible() {
         GameCore.uiManager.IsUpdateView = true;
+        isUpdating = false;
         this.gameObject.SetActive(true);
         animation.PlayFromStart("ModalOpen");
     }
@@ -31,14 +34,14 @@ public class UpdateView : MonoBehaviour {
     }
 
     public void CheckVersion(string _store_version) {
-        float _store = 0;
-        float _cur = 0;
+        Version _store = null;
+        Version _cur = null;
         try {
             Debug.Log("**** CheckVersion: cur=" + CurrentBundleVersion.version + " store=" + _store_version);
-            // Versions are compared as floats: "1.10" parses as 1.1, which is lower than "1.9". An
-            // unparsable string yields 0, so no prompt is shown.
-            float.TryParse(_store_version, out _store);
-            float.TryParse(CurrentBundleVersion.version, out _cur);
+            // Versions are compared part by part, so "1.10" is higher than "1.9". An unparsable
+            // store version yields null, so no prompt is shown.
+            Version.TryParse(_store_version, out _store);
+            Version.TryParse(CurrentBundleVersion.version, out _cur);
             if (_store > _cur) {
                 SetVisible();
             }
@@ -48,8 +51,14 @@ public class UpdateView : MonoBehaviour {
         }
     }
 
+    /// <summary>
+    /// The reward is paid once a showing; a second tap during the wait does nothing.
+    /// </summary>
     public void OnUpdate() {
-        StartCoroutine(UpdateReward());
+        if (!isUpdating) {
+            isUpdating = true;
+            StartCoroutine(UpdateReward());
+        }
     }
 
     public IEnumerator UpdateReward() {

@@ -165,6 +165,19 @@ public sealed class GameRun : IDisposable
 		return member;
 	}
 
+	/// <summary>
+	/// Calls a public method with no parameters on the object at a static chain, with no frame run
+	/// after it, as a second tap before the next frame would: Tap("GameCore.uiManager.giftView", "OnTakeIt").
+	/// </summary>
+	public void Tap(string path, string method)
+	{
+		object target = Get(path);
+		using (context.EnterContextualReflection())
+		{
+			target.GetType().GetMethod(method, Type.EmptyTypes).Invoke(target, null);
+		}
+	}
+
 	public string Log()
 	{
 		string path = Path.Combine(DataDir, "Player.log");

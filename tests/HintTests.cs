@@ -107,6 +107,13 @@ public class HintTests
 			Assert.Contains("hintBuyBundlePrice: 35", creator);
 			Assert.DoesNotContain("hintUseText", creator);
 			Assert.DoesNotContain("hintUnlockPrice", creator);
+			// Opened again while it closes, the modal stays open.
+			game.Do("click HintItem_creator OnClick");
+			game.Tap("GameCore.uiManager.hintModal", "SetHintViewInVisible");
+			game.Tap("GameCore.uiManager.hintModal", "SetHintViewVisible");
+			game.Do("wait 1");
+			Assert.Contains("IsHintView", game.Show());
+			game.Do("click HintViewController HintClose");
 			// Back with no move to undo shows "can't use"; the locked deletor after it must not.
 			game.Do("click HintItem_back OnClick", "click HintViewController HintClose");
 			string deletor = game.Do("click HintItem_deletor OnClick", "show");

@@ -87,6 +87,8 @@ public class ServicesTests
 			JsonElement account = Account(game, Me);
 			Assert.Equal(game.Get("PlayFabManager.PlayFabId"), account.GetProperty("PlayFabId").GetString());
 			Assert.Equal("Sam Porter", account.GetProperty("DisplayName").GetString());
+			// Two taps in one frame take the gift once.
+			game.Tap("GameCore.uiManager.giftView", "OnTakeIt");
 			game.Do("click GiftView OnTakeIt", "wait 2", "click StartView OnPlay", "click OptionViewController OnOptionButton");
 			Assert.Equal("25", Money(game));
 			Assert.Equal("LogOut", Text(game, "GameCore.uiManager.optionView.facebookText"));

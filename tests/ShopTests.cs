@@ -29,12 +29,17 @@ public class ShopTests
 		game.Set("ProgressManager.save.level", 12);
 		game.Do("click StartView OnPlay", "click DailyGiftView OnClaimClick", "wait 1", "click SagaPoint12 OnPointPress", "click SagaView OnPressNewLevel");
 		game.Set("ProgressManager.save.hearts", hearts);
+		PlayToTheEnd(game);
+		game.Do("click EndGameViewController OnClickGiveUp", "wait 3");
+	}
+
+	private static void PlayToTheEnd(GameRun game)
+	{
 		for (int i = 0; i < 200 && !game.Show().Contains("IsEndView"); i++)
 		{
 			game.Do("swipe left", "swipe down", "swipe right", i % 2 == 0 ? "swipe down" : "swipe up");
 		}
 		Assert.Contains("IsEndView", game.Show());
-		game.Do("click EndGameViewController OnClickGiveUp", "wait 3");
 	}
 
 	// Stands for time gone by between a quit and a new start: moves a stored PlayerPrefs time back.
@@ -78,6 +83,11 @@ public class ShopTests
 			Assert.Equal(2, Lives(game));
 			game.Do("wait 1200");
 			Assert.Equal(3, Lives(game));
+			// Opened again with all lives there, the retry view says so until the new loss a second later.
+			PlayToTheEnd(game);
+			game.Do("click EndGameViewController OnClickGiveUp", "wait 1.5");
+			Assert.Contains("IsRetryView", game.Show());
+			Assert.Equal("Lives are full", game.Get("GameCore.uiManager.retryView.TimerText.text"));
 		}
 	}
 
@@ -154,6 +164,11 @@ public class ShopTests
 		using (GameRun game = new GameRun())
 		{
 			game.Do("click CoinsShopViewController SetVisible");
+			// Opened again while it closes, the shop stays open.
+			game.Tap("GameCore.uiManager.coinsShopView", "SetInVisible");
+			game.Tap("GameCore.uiManager.coinsShopView", "SetVisible");
+			game.Do("wait 1");
+			Assert.Contains("IsShop", game.Show());
 			Assert.Contains("ShopItem0/price_label: Free", game.Show());
 			game.Do("click ShopItem0 BuyItem");
 			Assert.InRange(Money(game), 1, 99);
@@ -305,7 +320,8 @@ public class ShopTests
 		string titleData = File.ReadAllText(file);
 		try
 		{
-			File.WriteAllText(file, titleData.Replace("\"storeVersion\": \"2.8\"", "\"storeVersion\": \"2.9\""));
+			// Newer by its minor part, 10 after 8.
+			File.WriteAllText(file, titleData.Replace("\"storeVersion\": \"2.8\"", "\"storeVersion\": \"2.10\""));
 			string data, server;
 			using (GameRun game = new GameRun())
 			{
@@ -319,7 +335,8 @@ public class ShopTests
 			using (GameRun game = new GameRun(data, server))
 			{
 				Assert.True(Active(game, "GameCore.uiManager.updateView"));
-				game.Do("click UpdateView OnUpdate", "wait 1");
+				// A second tap during the wait pays nothing more.
+				game.Do("click UpdateView OnUpdate", "click UpdateView OnUpdate", "wait 1");
 				Assert.Equal(25, Money(game));
 				Assert.Contains("OpenURL: https://play.google.com/store/apps/details?id=", game.Log());
 				Assert.False(Active(game, "GameCore.uiManager.updateView"));
