@@ -19,6 +19,7 @@ public class FreeCoinsView : MonoBehaviour
 		if (!isVisible) {
 			isVisible = true;
 			GameCore.uiManager.IsFreeCoinsView = true;
+			CancelInvoke ("Hide");
 			gameObject.SetActive (true);
 			animation.PlayFromStart ("ModalOpen");
 			SoundManager.Active.PlayClip ("slide_in");

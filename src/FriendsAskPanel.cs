@@ -56,6 +56,7 @@ public class FriendsAskPanel : MonoBehaviour {
 		ConnectPanel.gameObject.SetActive (!FB.IsLoggedIn);
 		FriendsContent.gameObject.SetActive (FB.IsLoggedIn);
 
+		CancelInvoke ("Hide");
 		this.gameObject.SetActive (true);
 
 		if(FriendsList == null){

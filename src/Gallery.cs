@@ -44,6 +44,7 @@ public class GalleryView : MonoBehaviour
     public void SetVisible()
     {
         GameCore.uiManager.IsGalleryView = true;
+        CancelInvoke("Hide");
         UpdateGallery();
         gameObject.SetActive(true);
         animation.PlayFromStart("ModalOpen");

@@ -19,6 +19,7 @@ public class GiftView : MonoBehaviour {
 
     public void SetVisible() {
         GameCore.uiManager.IsGiftView = true;
+        CancelInvoke("Hide");
         this.gameObject.SetActive(true);
         animation.PlayFromStart("ModalOpen");
         SoundManager.Active.PlayClip("slide_in");
