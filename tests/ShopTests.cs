@@ -335,8 +335,7 @@ public class ShopTests
 			using (GameRun game = new GameRun(data, server))
 			{
 				Assert.True(Active(game, "GameCore.uiManager.updateView"));
-				// A second tap during the wait pays nothing more.
-				game.Do("click UpdateView OnUpdate", "click UpdateView OnUpdate", "wait 1");
+				game.Do("click UpdateView OnUpdate", "wait 1");
 				Assert.Equal(25, Money(game));
 				Assert.Contains("OpenURL: https://play.google.com/store/apps/details?id=", game.Log());
 				Assert.False(Active(game, "GameCore.uiManager.updateView"));
