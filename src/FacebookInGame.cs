@@ -476,12 +476,12 @@ public class FacebookInGame : MonoBehaviour {
 			callback: delegate (IAppRequestResult next_result) {
 				Log ("OnRequestFriends "+next_result.RawResult);
 				var resDict = Json.Deserialize(next_result.RawResult) as Dictionary<string,object>;
-				List<object> sendIds;
+				object sendIds;
 				// "to" is present only when the request was actually sent. On cancel or error, no
 				// lives are given and no ids are recorded.
 				if (resDict.TryGetValue ("to", out sendIds)) {
-					Log ("OnRequestFriends send_num=" + sendIds.Count);
-					GameCore.uiManager.friendsAskPanel.AskSuccess(sendIds);
+					Log ("OnRequestFriends send_num=" + ((List<object>)sendIds).Count);
+					GameCore.uiManager.friendsAskPanel.AskSuccess((List<object>)sendIds);
 				}
 			}
 		);

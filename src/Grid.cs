@@ -700,8 +700,7 @@ public class  Grid : MonoBehaviour
 		{
 			for (int j = 0; j < Cells [i].Count; j++)
 			{
-				// This restores the levels kept in nextCellsLevels. That list starts empty and is
-				// filled nowhere in this class, so it must hold a full snapshot before this call.
+				// This restores the levels that BackToPrevios kept in nextCellsLevels before its undo.
 				Cells[i][j].level = nextCellsLevels[i][j];
 				Cells[i][j].ChangeLevel(Cells[i][j].level);
 			}
@@ -1245,6 +1244,8 @@ public class  Grid : MonoBehaviour
 		}
 		else
 		{
+			// The levels before the undo are kept, so StopUseBackHint can put them back.
+			nextCellsLevels = Cells.Select (row => row.Select (cell => cell.level).ToList ()).ToList ();
 			StartCoroutine (DeleteNewRandomCell ());
 			
 			foreach (CellLight cellLight in backMoves.MergedCells[backMovesCounter])
@@ -1907,6 +1908,11 @@ public class  Grid : MonoBehaviour
 	/// add row for grid
 	public void AddRow ()
 	{
+		// The 16 preset cells hold at most four rows; CreateCell has no slot past them.
+		if (Size.y >= 4)
+		{
+			return;
+		}
 		// grid resize and centralize
 		SetSize (new Vector2 (Size.x, Size.y + 1));
 		optimalCellSize ();
@@ -1926,6 +1932,11 @@ public class  Grid : MonoBehaviour
 	/// add collumn for grid
 	public void AddColumn ()
 	{
+		// The 16 preset cells hold at most four columns; CreateCell has no slot past them.
+		if (Size.x >= 4)
+		{
+			return;
+		}
 		// grid resize and centralize
 		SetSize (new Vector2 (Size.x + 1, Size.y));
 		optimalCellSize ();
@@ -1994,8 +2005,8 @@ public class  Grid : MonoBehaviour
 	/// get cells from grid
 	public Cell CreateCell (int x, int y)
 	{
-		// Each prefab slot is x*4 + y, so there are 16 preset cells. A field larger than 4x4 runs
-		// past the end of the array.
+		// Each prefab slot is x*4 + y, so there are 16 preset cells, and AddRow and AddColumn keep
+		// the field within 4x4.
 		Cell cell = startCells [x * 4 + y];
 		cell.gameObject.SetActive (true);
 		cell.visible = false;

@@ -435,6 +435,11 @@ public class PlayFabManager : MonoBehaviour
                     }
                 }
 
+                    // Only a whole set of fields replaces and saves the local game data.
+                    ProgressManager.data = _newGameData;
+
+                    ProgressManager.SaveGameData();
+
                     storeVersion = result.Data["storeVersion"];
                 }
                 catch (System.Exception e)
@@ -443,10 +448,6 @@ public class PlayFabManager : MonoBehaviour
                 }
 
                 isTitleData = true;
-
-                ProgressManager.data = _newGameData;
-
-                ProgressManager.SaveGameData();
             },
             (PlayFabError error) =>
             {

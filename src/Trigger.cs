@@ -10,7 +10,9 @@ public class Trigger : MonoBehaviour
 	public delegate void EventHandler(UnityEngine.Object sender, EventArgs eventArgs, int number);
 	public event EventHandler trigEvent;
 
-	public Trigger (float interv)
+	// A trigger runs only as a component (GameTimer.AddTimer adds it and sets interval); one made
+	// with new is never updated, so no other class may call this.
+	private Trigger (float interv)
 	{
 		interval = interv;
 	}

@@ -186,8 +186,9 @@ namespace Ads
 			// Read later by VideoFinished to decide which reward to grant.
 			lastRewardType = _type;
 			// Tries at most one time per list entry. lastWachedAd moves forward even when a
-			// network is not ready, so each pass tries the next one.
-			for (int i = 0; i < ProgressManager.data.AdsPriorityList.Length; i++)
+			// network is not ready, so each pass tries the next one. With no list, one pass lets
+			// GetNextAd's null send it to any ready network.
+			for (int i = 0; i < (ProgressManager.data.AdsPriorityList == null ? 1 : ProgressManager.data.AdsPriorityList.Length); i++)
 			{
 				IAds nextAd = GetNextAd();
 				if (nextAd == null)

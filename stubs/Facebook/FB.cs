@@ -96,21 +96,6 @@ namespace Facebook.Unity
 		}
 	}
 
-	public static class Utilities
-	{
-		public static bool TryGetValue<T>(this IDictionary<string, object> dictionary, string key, out T value)
-		{
-			object found;
-			if (dictionary != null && dictionary.TryGetValue(key, out found) && found is T)
-			{
-				value = (T)found;
-				return true;
-			}
-			value = default(T);
-			return false;
-		}
-	}
-
 	public static class FB
 	{
 		public static readonly List<string> sent = new List<string>();
