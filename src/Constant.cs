@@ -119,10 +119,9 @@ public static class Constant
 	/// </summary>
 	public static string GetHintName(int hintType)
 	{
-		int num = hintType;
-		if (num != 7)
+		if (hintType != 7)
 		{
-			switch (num)
+			switch (hintType)
 			{
 			case 1:
 				return "UNDO";
