@@ -207,15 +207,15 @@ public static class Constant
 	/// </summary>
 	public static void SaveGrid()
 	{
-		Grid instance = Grid.Instance;
-		for (int i = 0; i < instance.Cells.Count; i++)
+		Grid grid = Grid.Instance;
+		for (int i = 0; i < grid.Cells.Count; i++)
 		{
-			for (int j = 0; j < instance.Cells[i].Count; j++)
+			for (int j = 0; j < grid.Cells[i].Count; j++)
 			{
-				PlayerPrefs.SetInt("cellLevel_" + i + "_" + j, instance.Cells[i][j].level);
+				PlayerPrefs.SetInt("cellLevel_" + i + "_" + j, grid.Cells[i][j].level);
 			}
 		}
-		PlayerPrefs.SetInt("backMoveCounter", instance.backMovesCounter);
+		PlayerPrefs.SetInt("backMoveCounter", grid.backMovesCounter);
 	}
 
 	public static void SaveScore()
