@@ -325,7 +325,7 @@ public static class Constant
 		HintsManager.hintTypeNumber = 0;
 		Constant.curMaxLevel = PlayerPrefs.GetInt("curMaxLevel", 2);
 		Constant.curScore = PlayerPrefs.GetFloat("curScore", 0f);
-		Constant.timeSpent = (float)PlayerPrefs.GetInt("timeSpent", 0);
+		Constant.timeSpent = PlayerPrefs.GetInt("timeSpent", 0);
 		Constant.sessionNum = PlayerPrefs.GetInt("sessionNum", 0);
 		// The count is raised in memory only; this method does not write it back.
 		Constant.sessionNum++;
@@ -341,7 +341,7 @@ public static class Constant
 		}
 		// Same mod-10 rule as ConvertLevel but without a unit, so levels 3, 13 and 23 all read
 		// "8". Negative levels give an empty string.
-		return ((int)Mathf.Pow(2f, (float)(level % 10))).ToString();
+		return ((int)Mathf.Pow(2f, level % 10)).ToString();
 	}
 
 	public static string ConvertLevel(int level, bool bytes)
@@ -352,7 +352,7 @@ public static class Constant
 		}
 		// Only level % 10 sets the shown number, so the value cycles 1..512 inside each unit band.
 		// Example: level 23 gives 2^3 = 8 with the "MB" suffix below.
-		int num = (int)Mathf.Pow(2f, (float)(level % 10));
+		int num = (int)Mathf.Pow(2f, level % 10);
 		// Checks run from the highest band down, so each level lands in the first band whose lower
 		// bound it reaches. Reordering them would tag large levels with smaller units.
 		if (level >= 110)
