@@ -352,54 +352,54 @@ public static class Constant
 		}
 		// Only level % 10 sets the shown number, so the value cycles 1..512 inside each unit band.
 		// Example: level 23 gives 2^3 = 8 with the "MB" suffix below.
-		int num = (int)Mathf.Pow(2f, level % 10);
+		int value = (int)Mathf.Pow(2f, level % 10);
 		// Checks run from the highest band down, so each level lands in the first band whose lower
 		// bound it reaches. Reordering them would tag large levels with smaller units.
 		if (level >= 110)
 		{
-			return num.ToString() + "βB";
+			return value.ToString() + "βB";
 		}
 		if (level >= 100)
 		{
-			return num.ToString() + "αB";
+			return value.ToString() + "αB";
 		}
 		if (level >= 90)
 		{
-			return num.ToString() + "XB";
+			return value.ToString() + "XB";
 		}
 		if (level >= 80)
 		{
-			return num.ToString() + "YB";
+			return value.ToString() + "YB";
 		}
 		if (level >= 70)
 		{
-			return num.ToString() + "ZB";
+			return value.ToString() + "ZB";
 		}
 		if (level >= 60)
 		{
-			return num.ToString() + "EB";
+			return value.ToString() + "EB";
 		}
 		if (level >= 50)
 		{
-			return num.ToString() + "PB";
+			return value.ToString() + "PB";
 		}
 		if (level >= 40)
 		{
-			return num.ToString() + "TB";
+			return value.ToString() + "TB";
 		}
 		if (level >= 30)
 		{
-			return num.ToString() + "GB";
+			return value.ToString() + "GB";
 		}
 		if (level >= 20)
 		{
-			return num.ToString() + "MB";
+			return value.ToString() + "MB";
 		}
 		if (level >= 10)
 		{
-			return num.ToString() + "KB";
+			return value.ToString() + "KB";
 		}
-		return num.ToString();
+		return value.ToString();
 	}
 
 	/// <summary>
