@@ -465,157 +465,157 @@ public static class Constant
 	/// </summary>
 	public static string ConvertNumberToStringByte(float score)
 	{
-		float num = 0f;
-		string text = string.Empty;
+		float value = 0f;
+		string unit = string.Empty;
 		if (score >= Mathf.Pow(2f, 110f))
 		{
-			num = Mathf.Round(score * 100f / Mathf.Pow(2f, 110f)) / 100f;
-			text = " βB";
+			value = Mathf.Round(score * 100f / Mathf.Pow(2f, 110f)) / 100f;
+			unit = " βB";
 		}
 		else if (score >= Mathf.Pow(2f, 100f))
 		{
-			num = Mathf.Round(score * 100f / Mathf.Pow(2f, 100f)) / 100f;
-			text = " αB";
+			value = Mathf.Round(score * 100f / Mathf.Pow(2f, 100f)) / 100f;
+			unit = " αB";
 		}
 		else if (score >= Mathf.Pow(2f, 90f))
 		{
-			num = Mathf.Round(score * 100f / Mathf.Pow(2f, 90f)) / 100f;
-			text = " XB";
+			value = Mathf.Round(score * 100f / Mathf.Pow(2f, 90f)) / 100f;
+			unit = " XB";
 		}
 		else if (score >= Mathf.Pow(2f, 80f))
 		{
-			num = Mathf.Round(score * 100f / Mathf.Pow(2f, 80f)) / 100f;
-			text = " YB";
+			value = Mathf.Round(score * 100f / Mathf.Pow(2f, 80f)) / 100f;
+			unit = " YB";
 		}
 		else if (score >= Mathf.Pow(2f, 70f))
 		{
-			num = Mathf.Round(score * 100f / Mathf.Pow(2f, 70f)) / 100f;
-			text = " ZB";
+			value = Mathf.Round(score * 100f / Mathf.Pow(2f, 70f)) / 100f;
+			unit = " ZB";
 		}
 		else if (score >= Mathf.Pow(2f, 60f))
 		{
-			num = Mathf.Round(score * 100f / Mathf.Pow(2f, 60f)) / 100f;
-			text = " EB";
+			value = Mathf.Round(score * 100f / Mathf.Pow(2f, 60f)) / 100f;
+			unit = " EB";
 		}
 		else if (score >= Mathf.Pow(2f, 50f))
 		{
-			num = Mathf.Round(score * 100f / Mathf.Pow(2f, 50f)) / 100f;
-			text = " PB";
+			value = Mathf.Round(score * 100f / Mathf.Pow(2f, 50f)) / 100f;
+			unit = " PB";
 		}
 		else if (score >= Mathf.Pow(2f, 40f))
 		{
-			num = Mathf.Round(score * 100f / Mathf.Pow(2f, 40f)) / 100f;
-			text = " TB";
+			value = Mathf.Round(score * 100f / Mathf.Pow(2f, 40f)) / 100f;
+			unit = " TB";
 		}
 		else if (score >= Mathf.Pow(2f, 30f))
 		{
-			num = Mathf.Round(score * 100f / Mathf.Pow(2f, 30f)) / 100f;
-			text = " GB";
+			value = Mathf.Round(score * 100f / Mathf.Pow(2f, 30f)) / 100f;
+			unit = " GB";
 		}
 		else if (score >= 1048576f)
 		{
-			num = Mathf.Round(score * 100f / 1048576f) / 100f;
-			text = " MB";
+			value = Mathf.Round(score * 100f / 1048576f) / 100f;
+			unit = " MB";
 		}
 		else if (score >= 1024f)
 		{
-			num = Mathf.Round(score * 100f / 1024f) / 100f;
-			text = " KB";
+			value = Mathf.Round(score * 100f / 1024f) / 100f;
+			unit = " KB";
 		}
 		else
 		{
 			// Below 1024 the count is rounded up to a whole number, so 0.2 shows as "1 Bytes".
-			num = Mathf.Ceil(score);
-			text = " Bytes";
+			value = Mathf.Ceil(score);
+			unit = " Bytes";
 		}
 		// Trims precision for longer numbers: values of 1000 or more drop decimals and values of
 		// 100..999 keep one decimal. Example: 123.45 becomes 123.5 and 1023.7 becomes 1024.
-		if (num >= 1000f)
+		if (value >= 1000f)
 		{
-			num = Mathf.Round(num);
+			value = Mathf.Round(value);
 		}
-		else if (num >= 100f)
+		else if (value >= 100f)
 		{
-			num = Mathf.Round(num * 10f) / 10f;
+			value = Mathf.Round(value * 10f) / 10f;
 		}
-		return num.ToString() + text;
+		return value.ToString() + unit;
 	}
 
 	public static string ConvertNumberToStringByteForShop(float score)
 	{
-		float num = 0f;
-		string text = string.Empty;
+		float value = 0f;
+		string unit = string.Empty;
 		if (score >= Mathf.Pow(2f, 110f))
 		{
-			num = Mathf.Round(score * 100f / Mathf.Pow(2f, 110f)) / 100f;
-			text = " βB";
+			value = Mathf.Round(score * 100f / Mathf.Pow(2f, 110f)) / 100f;
+			unit = " βB";
 		}
 		else if (score >= Mathf.Pow(2f, 100f))
 		{
-			num = Mathf.Round(score * 100f / Mathf.Pow(2f, 100f)) / 100f;
-			text = " αB";
+			value = Mathf.Round(score * 100f / Mathf.Pow(2f, 100f)) / 100f;
+			unit = " αB";
 		}
 		else if (score >= Mathf.Pow(2f, 90f))
 		{
-			num = Mathf.Round(score * 100f / Mathf.Pow(2f, 90f)) / 100f;
-			text = " XB";
+			value = Mathf.Round(score * 100f / Mathf.Pow(2f, 90f)) / 100f;
+			unit = " XB";
 		}
 		else if (score >= Mathf.Pow(2f, 80f))
 		{
-			num = Mathf.Round(score * 100f / Mathf.Pow(2f, 80f)) / 100f;
-			text = " YB";
+			value = Mathf.Round(score * 100f / Mathf.Pow(2f, 80f)) / 100f;
+			unit = " YB";
 		}
 		else if (score >= Mathf.Pow(2f, 70f))
 		{
-			num = Mathf.Round(score * 100f / Mathf.Pow(2f, 70f)) / 100f;
-			text = " ZB";
+			value = Mathf.Round(score * 100f / Mathf.Pow(2f, 70f)) / 100f;
+			unit = " ZB";
 		}
 		else if (score >= Mathf.Pow(2f, 60f))
 		{
-			num = Mathf.Round(score * 100f / Mathf.Pow(2f, 60f)) / 100f;
-			text = " EB";
+			value = Mathf.Round(score * 100f / Mathf.Pow(2f, 60f)) / 100f;
+			unit = " EB";
 		}
 		else if (score >= Mathf.Pow(2f, 50f))
 		{
-			num = Mathf.Round(score * 100f / Mathf.Pow(2f, 50f)) / 100f;
-			text = " PB";
+			value = Mathf.Round(score * 100f / Mathf.Pow(2f, 50f)) / 100f;
+			unit = " PB";
 		}
 		else if (score >= Mathf.Pow(2f, 40f))
 		{
-			num = Mathf.Round(score * 100f / Mathf.Pow(2f, 40f)) / 100f;
-			text = " TB";
+			value = Mathf.Round(score * 100f / Mathf.Pow(2f, 40f)) / 100f;
+			unit = " TB";
 		}
 		else if (score >= Mathf.Pow(2f, 30f))
 		{
-			num = Mathf.Round(score * 100f / Mathf.Pow(2f, 30f)) / 100f;
-			text = " GB";
+			value = Mathf.Round(score * 100f / Mathf.Pow(2f, 30f)) / 100f;
+			unit = " GB";
 		}
 		else if (score >= 1048576f)
 		{
-			num = Mathf.Round(score * 100f / 1048576f) / 100f;
-			text = " MB";
+			value = Mathf.Round(score * 100f / 1048576f) / 100f;
+			unit = " MB";
 		}
 		else if (score >= 1024f)
 		{
-			num = Mathf.Round(score * 100f / 1024f) / 100f;
-			text = " KB";
+			value = Mathf.Round(score * 100f / 1024f) / 100f;
+			unit = " KB";
 		}
 		else
 		{
 			// Unlike ConvertNumberToStringByte, the shop form keeps two decimals below 1024 and
 			// rounds them up, so 0.123 shows as "0.13 B".
-			num = Mathf.Ceil(score * 100f) / 100f;
-			text = " B";
+			value = Mathf.Ceil(score * 100f) / 100f;
+			unit = " B";
 		}
-		if (num >= 1000f)
+		if (value >= 1000f)
 		{
-			num = Mathf.Round(num);
+			value = Mathf.Round(value);
 		}
-		else if (num >= 100f)
+		else if (value >= 100f)
 		{
-			num = Mathf.Round(num * 10f) / 10f;
+			value = Mathf.Round(value * 10f) / 10f;
 		}
-		return num.ToString() + text;
+		return value.ToString() + unit;
 	}
 
 	/// <summary>
