@@ -624,45 +624,45 @@ public static class Constant
 	/// </summary>
 	public static long ConvertFloatToLong(float score)
 	{
-		int num = 0;
-		long num2 = 0L;
+		int units = 0;
+		long result = 0L;
 		if (score >= Mathf.Pow(2f, 30f))
 		{
 			// Anything at or above 2^63 - 1 is clamped to long.MaxValue so the cast cannot
 			// overflow.
 			if (score >= Mathf.Pow(2f, 63f) - 1f)
 			{
-				return 9223372036854775807L;
+				return long.MaxValue;
 			}
 			if (score >= Mathf.Pow(2f, 60f))
 			{
-				num = (int)(score / (float)1099511627776L);
-				return (long)num * 1024L * 1024L * 1024L * 1024L;
+				units = (int)(score / (float)1099511627776L);
+				return (long)units * 1024L * 1024L * 1024L * 1024L;
 			}
 			if (score >= Mathf.Pow(2f, 50f))
 			{
-				num = (int)(score / (float)1073741824);
-				return (long)num * 1024L * 1024L * 1024L;
+				units = (int)(score / (float)1073741824);
+				return (long)units * 1024L * 1024L * 1024L;
 			}
 			if (score >= Mathf.Pow(2f, 40f))
 			{
-				num = (int)(score / 1048576f);
-				return (long)num * 1024L * 1024L;
+				units = (int)(score / 1048576f);
+				return (long)units * 1024L * 1024L;
 			}
 			if (score >= Mathf.Pow(2f, 30f))
 			{
-				num = (int)(score / 1024f);
-				return (long)num * 1024L;
+				units = (int)(score / 1024f);
+				return (long)units * 1024L;
 			}
-			return num2;
+			return result;
 		}
 		else
 		{
 			// Below 2^30 the score is truncated toward zero through int, so fractions are dropped.
-			num = (int)score;
-			num2 = (long)num;
+			units = (int)score;
+			result = units;
 		}
-		return num2;
+		return result;
 	}
 
 	public static string ConvertTimeHHMMSS(long time)
