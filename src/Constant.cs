@@ -669,28 +669,28 @@ public static class Constant
 	{
 		// The division is done in long before the float cast, so hours are already whole.
 		// FloorToInt changes nothing for non-negative input.
-		long num = (long)Mathf.FloorToInt((float)(time / 3600L));
-		long num2 = (long)Mathf.FloorToInt((float)((time - num * 3600L) / 60L));
+		long hours = (long)Mathf.FloorToInt((float)(time / 3600L));
+		long minutes = (long)Mathf.FloorToInt((float)((time - hours * 3600L) / 60L));
 		// Seconds are what remains after whole hours and minutes. Example: 3725 gives 1h, 2m and
 		// 5s, formatted as "1h:02m:05s".
-		long num3 = time - num * 3600L - num2 * 60L;
-		string text = num.ToString();
-		string text2 = num2.ToString();
-		string text3 = num3.ToString();
-		if (num2 < 10L)
+		long seconds = time - hours * 3600L - minutes * 60L;
+		string hoursText = hours.ToString();
+		string minutesText = minutes.ToString();
+		string secondsText = seconds.ToString();
+		if (minutes < 10L)
 		{
-			text2 = "0" + num2;
+			minutesText = "0" + minutes;
 		}
-		if (num3 < 10L)
+		if (seconds < 10L)
 		{
-			text3 = "0" + num3;
+			secondsText = "0" + seconds;
 		}
 		// The hours part is left out when it is zero, so 125 seconds reads "02m:05s".
-		if (num > 0L)
+		if (hours > 0L)
 		{
-			return text + "h:" + text2 + "m:" + text3 + "s";
+			return hoursText + "h:" + minutesText + "m:" + secondsText + "s";
 		}
-		return text2 + "m:" + text3 + "s";
+		return minutesText + "m:" + secondsText + "s";
 	}
 
 	/// <summary>
@@ -699,25 +699,25 @@ public static class Constant
 	/// </summary>
 	public static string ConvertTimeHHMM(long time)
 	{
-		long num = (long)Mathf.FloorToInt((float)(time / 3600L));
-		long num2 = (long)Mathf.FloorToInt((float)((time - num * 3600L) / 60L));
-		long num3 = time - num * 3600L - num2 * 60L;
-		string text = num.ToString();
-		string text2 = num2.ToString();
-		string text3 = num3.ToString();
-		if (num2 < 10L)
+		long hours = (long)Mathf.FloorToInt((float)(time / 3600L));
+		long minutes = (long)Mathf.FloorToInt((float)((time - hours * 3600L) / 60L));
+		long seconds = time - hours * 3600L - minutes * 60L;
+		string hoursText = hours.ToString();
+		string minutesText = minutes.ToString();
+		string secondsText = seconds.ToString();
+		if (minutes < 10L)
 		{
-			text2 = "0" + num2;
+			minutesText = "0" + minutes;
 		}
-		if (num3 < 10L)
+		if (seconds < 10L)
 		{
-			text3 = "0" + num3;
+			secondsText = "0" + seconds;
 		}
-		if (num > 0L)
+		if (hours > 0L)
 		{
-			return text + "h:" + text2 + "m";
+			return hoursText + "h:" + minutesText + "m";
 		}
-		return "0h:" + text2 + "m";
+		return "0h:" + minutesText + "m";
 	}
 
 	public static int GetBannerReduceTimeValue()
