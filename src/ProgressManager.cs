@@ -47,9 +47,9 @@ public static class ProgressManager
 	{
 		if (level < data.levelPrice.Length)
 		{
-			return GetDifficulty() * (float)data.levelPrice[level];
+			return GetDifficulty() * data.levelPrice[level];
 		}
-		return GetDifficulty() * (float)data.levelPrice[data.levelPrice.Length - 1];
+		return GetDifficulty() * data.levelPrice[data.levelPrice.Length - 1];
 	}
 
 	public static int AddScore(int points)
