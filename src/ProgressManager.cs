@@ -35,9 +35,9 @@ public static class ProgressManager
 	public static int GetMaxLevel()
 	{
 		// Only logged; the returned limit is the number of saga points.
-		int num = CakesManager.Instance.GetLayersNumber() + 1;
+		int cakesNumber = CakesManager.Instance.GetLayersNumber() + 1;
 		int count = GameCore.uiManager.sagaView.points.Count;
-		Debug.LogError("_cakesNumber = " + num);
+		Debug.LogError("_cakesNumber = " + cakesNumber);
 		Debug.LogError("_sagaPoints = " + count);
 		Debug.LogError("data.maxLevel = " + data.maxLevel);
 		return count;
@@ -116,12 +116,12 @@ public static class ProgressManager
 	public static int GetCoinsNum(int _level)
 	{
 		// A negative gap would index below zero and throw.
-		int num = _level - save.level;
-		if (num < data.coinsTimeDepthReward.Length)
+		int levelGap = _level - save.level;
+		if (levelGap < data.coinsTimeDepthReward.Length)
 		{
-			return data.coinsTimeDepthReward[num];
+			return data.coinsTimeDepthReward[levelGap];
 		}
-		if (num >= data.coinsTimeDepthReward.Length)
+		if (levelGap >= data.coinsTimeDepthReward.Length)
 		{
 			return data.coinsTimeDepthReward[data.coinsTimeDepthReward.Length - 1];
 		}
@@ -130,12 +130,12 @@ public static class ProgressManager
 
 	public static int GetExpNum(int _level)
 	{
-		int num = _level - save.level;
-		if (num < data.cakeDepthExp.Length)
+		int levelGap = _level - save.level;
+		if (levelGap < data.cakeDepthExp.Length)
 		{
-			return data.cakeDepthExp[num];
+			return data.cakeDepthExp[levelGap];
 		}
-		if (num >= data.cakeDepthExp.Length)
+		if (levelGap >= data.cakeDepthExp.Length)
 		{
 			return data.cakeDepthExp[data.cakeDepthExp.Length - 1];
 		}
@@ -152,20 +152,20 @@ public static class ProgressManager
 		{
 			try
 			{
-				ProgressSave progressSave2 = CoreSaver.LoadBinaryData<ProgressSave>();
-				if (progressSave2 != null)
+				ProgressSave loadedSave = CoreSaver.LoadBinaryData<ProgressSave>();
+				if (loadedSave != null)
 				{
-					Debug.Log("LOAD SAVE SUCCESS! Level = " + progressSave2.level);
-					FieldInfo[] fields = progressSave2.GetType().GetFields();
+					Debug.Log("LOAD SAVE SUCCESS! Level = " + loadedSave.level);
+					FieldInfo[] fields = loadedSave.GetType().GetFields();
 					foreach (FieldInfo fieldInfo in fields)
 					{
-						if (fieldInfo.GetValue(progressSave2) == null)
+						if (fieldInfo.GetValue(loadedSave) == null)
 						{
-							Debug.LogError(fieldInfo.Name + " [old = " + fieldInfo.GetValue(progressSave2)+ "] [new = " + fieldInfo.GetValue(progressSave)+ "]");
-							fieldInfo.SetValue(progressSave2, fieldInfo.GetValue(progressSave));
+							Debug.LogError(fieldInfo.Name + " [old = " + fieldInfo.GetValue(loadedSave)+ "] [new = " + fieldInfo.GetValue(progressSave)+ "]");
+							fieldInfo.SetValue(loadedSave, fieldInfo.GetValue(progressSave));
 						}
 					}
-					return progressSave2;
+					return loadedSave;
 				}
 			}
 			catch (Exception ex)
@@ -215,20 +215,20 @@ public static class ProgressManager
 		if (File.Exists(CoreSaver.savePath))
 		{
 			// Unlike LoadSave, this has no try/catch, so a damaged data file throws out of Init.
-			ProgressData progressData2 = CoreSaver.LoadBinaryData<ProgressData>();
-			if (progressData2 != null)
+			ProgressData loadedData = CoreSaver.LoadBinaryData<ProgressData>();
+			if (loadedData != null)
 			{
 				Debug.Log("LOAD GAME DATA SUCCESS!");
-				FieldInfo[] fields = progressData2.GetType().GetFields();
+				FieldInfo[] fields = loadedData.GetType().GetFields();
 				foreach (FieldInfo fieldInfo in fields)
 				{
-					if (fieldInfo.GetValue(progressData2) == null)
+					if (fieldInfo.GetValue(loadedData) == null)
 					{
-						Debug.LogError(fieldInfo.Name + " [old = " + fieldInfo.GetValue(progressData2) + "] [new = " + fieldInfo.GetValue(progressData) + "]");
-						fieldInfo.SetValue(progressData2, fieldInfo.GetValue(progressData));
+						Debug.LogError(fieldInfo.Name + " [old = " + fieldInfo.GetValue(loadedData) + "] [new = " + fieldInfo.GetValue(progressData) + "]");
+						fieldInfo.SetValue(loadedData, fieldInfo.GetValue(progressData));
 					}
 				}
-				return progressData2;
+				return loadedData;
 			}
 		}
 		Debug.LogError("CANT LOAD GAME DATA! CREATING NEW DATA FILE...");
