@@ -145,7 +145,7 @@ public static class ProgressManager
 	public static ProgressSave LoadSave()
 	{
 		CoreSaver.setSaveFileName(saveFileName);
-		ProgressSave progressSave = new ProgressSave();
+		ProgressSave defaultSave = new ProgressSave();
 		// Fields that are null in an older save are filled from a fresh ProgressSave's defaults,
 		// so list fields added later are not left null.
 		if (File.Exists(CoreSaver.savePath))
@@ -161,8 +161,8 @@ public static class ProgressManager
 					{
 						if (fieldInfo.GetValue(loadedSave) == null)
 						{
-							Debug.LogError(fieldInfo.Name + " [old = " + fieldInfo.GetValue(loadedSave)+ "] [new = " + fieldInfo.GetValue(progressSave)+ "]");
-							fieldInfo.SetValue(loadedSave, fieldInfo.GetValue(progressSave));
+							Debug.LogError(fieldInfo.Name + " [old = " + fieldInfo.GetValue(loadedSave)+ "] [new = " + fieldInfo.GetValue(defaultSave)+ "]");
+							fieldInfo.SetValue(loadedSave, fieldInfo.GetValue(defaultSave));
 						}
 					}
 					return loadedSave;
@@ -211,7 +211,7 @@ public static class ProgressManager
 	public static ProgressData LoadGameData()
 	{
 		CoreSaver.setSaveFileName(dataFileName);
-		ProgressData progressData = new ProgressData();
+		ProgressData defaultData = new ProgressData();
 		if (File.Exists(CoreSaver.savePath))
 		{
 			// Unlike LoadSave, this has no try/catch, so a damaged data file throws out of Init.
@@ -224,8 +224,8 @@ public static class ProgressManager
 				{
 					if (fieldInfo.GetValue(loadedData) == null)
 					{
-						Debug.LogError(fieldInfo.Name + " [old = " + fieldInfo.GetValue(loadedData) + "] [new = " + fieldInfo.GetValue(progressData) + "]");
-						fieldInfo.SetValue(loadedData, fieldInfo.GetValue(progressData));
+						Debug.LogError(fieldInfo.Name + " [old = " + fieldInfo.GetValue(loadedData) + "] [new = " + fieldInfo.GetValue(defaultData) + "]");
+						fieldInfo.SetValue(loadedData, fieldInfo.GetValue(defaultData));
 					}
 				}
 				return loadedData;
