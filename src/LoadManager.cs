@@ -128,21 +128,21 @@ public class LoadManager : MonoBehaviour
     public void FontChange(Font _font)
     {
         // Passing true includes inactive children, so hidden views switch font too.
-        Text[] txts = GameCore.uiManager.GetComponentsInChildren<Text>(true);
-        Text[] txts2 = GetComponentsInChildren<Text>(true);
-		Text[] txts3 = GameCore.uiManager.sagaView.GetComponentsInChildren<Text>(true);
-        Debug.LogError("____ " + txts.Length);
-        foreach (Text txt in txts)
+        Text[] uiTexts = GameCore.uiManager.GetComponentsInChildren<Text>(true);
+        Text[] loadTexts = GetComponentsInChildren<Text>(true);
+		Text[] sagaTexts = GameCore.uiManager.sagaView.GetComponentsInChildren<Text>(true);
+        Debug.LogError("____ " + uiTexts.Length);
+        foreach (Text txt in uiTexts)
         {
             txt.font = _font;
         }
 
-        foreach (Text txt in txts2)
+        foreach (Text txt in loadTexts)
         {
             txt.font = _font;
         }
 
-		foreach (Text txt in txts3)
+		foreach (Text txt in sagaTexts)
 		{
 			txt.font = _font;
 		}
