@@ -60,10 +60,10 @@ public class ScrollRectSnap : MonoBehaviour
         entryBeginDrag.callback.AddListener((data) => { StartDragging((PointerEventData)data); });
         trigger.triggers.Add(entryBeginDrag);
 
-        EventTrigger.Entry entryDrag = new EventTrigger.Entry();
-        entryDrag.eventID = EventTriggerType.EndDrag;
-        entryDrag.callback.AddListener((data) => { StopDragging((PointerEventData)data); });
-        trigger.triggers.Add(entryDrag);
+        EventTrigger.Entry entryEndDrag = new EventTrigger.Entry();
+        entryEndDrag.eventID = EventTriggerType.EndDrag;
+        entryEndDrag.callback.AddListener((data) => { StopDragging((PointerEventData)data); });
+        trigger.triggers.Add(entryEndDrag);
 
         // Element order follows the content's child order, and that index plus one is what the
         // gallery view receives.
