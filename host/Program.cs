@@ -246,12 +246,12 @@ public class Session
 				.Select(f => f.Name);
 			screen.AppendLine("views: " + string.Join(" ", views));
 		}
-		if (Grid.Instance != null && Grid.Instance.Cells != null && Grid.Instance.Cells.Count == 4)
+		if (Grid.Instance != null && Grid.Instance.Cells != null && Grid.Instance.Cells.Count == Constant.curGridx)
 		{
 			screen.AppendLine("board:");
-			for (int y = 0; y < 4; y++)
+			for (int y = 0; y < Constant.curGridy; y++)
 			{
-				screen.AppendLine("  " + string.Join(" ", Enumerable.Range(0, 4).Select(x => Grid.Instance.Cells[x][y].level.ToString().PadLeft(2))));
+				screen.AppendLine("  " + string.Join(" ", Enumerable.Range(0, Constant.curGridx).Select(x => Grid.Instance.Cells[x][y].level.ToString().PadLeft(2))));
 			}
 		}
 		foreach (GameObject go in Engine.AllGameObjects.Where(o => o.activeInHierarchy))
