@@ -960,10 +960,10 @@ public class  Grid : MonoBehaviour
 					Cell target = Cells [cx] [cy];
 					Cell neighbour = null;
 					int i = 0;
-					bool flag = false;
+					bool blocked = false;
 					// The tile slides through hidden cells until it reaches the edge or a visible
 					// tile. neighbour ends as the last cell looked at.
-					while (!flag && IndexInRange (cx + dx * (i + 1), cy + dy * (i + 1)))
+					while (!blocked && IndexInRange (cx + dx * (i + 1), cy + dy * (i + 1)))
 					{
 						i++;
 						neighbour = Cells [cx + dx * i] [cy + dy * i];
@@ -973,7 +973,7 @@ public class  Grid : MonoBehaviour
 						} 
 						else
 						{
-							flag = true;
+							blocked = true;
 						}
 					}
 					if (c.LogicPos != target.LogicPos)
