@@ -1403,26 +1403,26 @@ public class  Grid : MonoBehaviour
 	/// complete removal of all tiles
 	public IEnumerator DeleteAll (bool saveCake, float _time)
 	{
-		List<Cell> SortedCells = new List<Cell> ();
+		List<Cell> allCells = new List<Cell> ();
 		foreach (List<Cell> cellrow in Cells)
 		{
 			foreach (Cell cell in cellrow)
 			{
-				SortedCells.Add (cell);
+				allCells.Add (cell);
 			}
 		}
 		
-		List<Cell> SortedCells2 = SortedCells.OrderBy (x => x.level).ToList ();
+		List<Cell> sortedCells = allCells.OrderBy (x => x.level).ToList ();
 		
-		for (int i = 0; i < SortedCells2.Count; i++)
+		for (int i = 0; i < sortedCells.Count; i++)
 		{
 			if (_time > 0)
 			{
-				SortedCells2 [i].PlayCellDeleteAnimation ();
+				sortedCells [i].PlayCellDeleteAnimation ();
 			}
 			else
 			{
-				SortedCells2 [i].FinishDeleteAnimation ();
+				sortedCells [i].FinishDeleteAnimation ();
 			}
 			if (!saveCake && _time > 0)
 			{
@@ -1456,19 +1456,19 @@ public class  Grid : MonoBehaviour
 			StartBackgroundMusic ();
 		}
 		
-		List<Cell> SortedCells = new List<Cell> ();
+		List<Cell> allCells = new List<Cell> ();
 		foreach (List<Cell> cellrow in Cells)
 		{
 			foreach (Cell cell in cellrow)
 			{
-				SortedCells.Add (cell);
+				allCells.Add (cell);
 			}
 		}
 		
-		List<Cell> SortedCells2 = SortedCells.OrderBy (x => x.level).ToList ();
+		List<Cell> sortedCells = allCells.OrderBy (x => x.level).ToList ();
 		// This records the highest tile level before the tiles are deleted. Restart(true) later
 		// puts it back into the cell at (0, 0).
-		saveCakeLevel = SortedCells2 [SortedCells2.Count - 1].level;
+		saveCakeLevel = sortedCells [sortedCells.Count - 1].level;
 		
 		GameCore.hintsManager.ShowHintPanel (!is_end);
 		GameCore.uiManager.endGameView.SetViewVisible (is_end);

@@ -52,26 +52,26 @@ public class LevelUpControl : MonoBehaviour {
         
         lvlUpText.SetActive(true);
 
-        List<Cell> SortedCells = new List<Cell>();
+        List<Cell> allCells = new List<Cell>();
 
-        foreach(List<Cell> list in Grid.Instance.Cells)
+        foreach(List<Cell> cellrow in Grid.Instance.Cells)
         {
-            foreach(Cell cell in list)
+            foreach(Cell cell in cellrow)
             {
-                SortedCells.Add(cell);
+                allCells.Add(cell);
             }
         }
 
-        List<Cell> SortedCells2 = SortedCells.OrderBy(x => x.level).ToList();
+        List<Cell> sortedCells = allCells.OrderBy(x => x.level).ToList();
 
-        for (int i = 0; i < SortedCells2.Count; i++)
+        for (int i = 0; i < sortedCells.Count; i++)
         {
-            if (SortedCells2[i].level > ProgressManager.save.level + 3)
+            if (sortedCells[i].level > ProgressManager.save.level + 3)
             {
-                coins += ProgressManager.GetCoinsNum(SortedCells2[i].level);
-                exp += ProgressManager.GetExpNum(SortedCells2[i].level);
+                coins += ProgressManager.GetCoinsNum(sortedCells[i].level);
+                exp += ProgressManager.GetExpNum(sortedCells[i].level);
 
-                CoinGenerator.Instance.GenerateCoinsBoom(SortedCells2[i].transform.position, ProgressManager.GetCoinsNum(SortedCells2[i].level));
+                CoinGenerator.Instance.GenerateCoinsBoom(sortedCells[i].transform.position, ProgressManager.GetCoinsNum(sortedCells[i].level));
                 
                 yield return new WaitForSeconds(0.07f);
             }                
