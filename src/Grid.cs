@@ -1703,8 +1703,8 @@ public class  Grid : MonoBehaviour
 				}
 
 				
-				BoxCollider2D c = (BoxCollider2D)Cells [i] [j].GetComponent<Collider2D> ();
-				c.size = CellRealSize;
+				BoxCollider2D cellCollider = (BoxCollider2D)Cells [i] [j].GetComponent<Collider2D> ();
+				cellCollider.size = CellRealSize;
 				Cells [i] [j].StartPosition = Cells [i] [j].transform.position;
 				Cells [i] [j].ChangeLevel (Cells [i] [j].level);
 
@@ -1719,10 +1719,10 @@ public class  Grid : MonoBehaviour
 			for (int j = 0; j < backCells [i].Count; j ++)
 			{
 
-				BoxCollider2D c2 = (BoxCollider2D)backCells [i] [j].GetComponent<Collider2D> ();
+				BoxCollider2D backCollider = (BoxCollider2D)backCells [i] [j].GetComponent<Collider2D> ();
 				// Back cells get zero-size colliders so they never catch touches meant for the
 				// tiles.
-				c2.size = new Vector2 (0, 0);
+				backCollider.size = new Vector2 (0, 0);
 				
 				Vector2 pos = new Vector2 (i * (CellSize.x + 14) + _sizeOffset.x, -(j * (CellSize.y + 14) + _sizeOffset.y)); 
 				backCells [i] [j].GetComponent<RectTransform> ().anchoredPosition = pos;
