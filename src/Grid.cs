@@ -397,7 +397,7 @@ public class  Grid : MonoBehaviour
 							PlayFabManager.LogEvent ("InGame_New_Cake");
 						}
 
-						StarGenerator.Instance.GenerateStar ((Vector2)cell.gameObject.transform.position, CakesManager.Instance.GetLayerNumInCake (cell.level));
+						StarGenerator.Instance.GenerateStar (cell.gameObject.transform.position, CakesManager.Instance.GetLayerNumInCake (cell.level));
 						ProgressManager.save.maxCakeLevel = cell.level;
 						
 						if (_type == CakeLayerType.middle)
@@ -566,7 +566,7 @@ public class  Grid : MonoBehaviour
 	{
 		// Range (L-0.8, L+0.2) rounded up gives L about 80% of the time and L+1 about 20%. From
 		// level 4 down, new tiles are always exactly L.
-		int level = Mathf.CeilToInt (UnityEngine.Random.Range ((float)ProgressManager.save.level - 0.8f, ProgressManager.save.level + 0.2f));
+		int level = Mathf.CeilToInt (UnityEngine.Random.Range (ProgressManager.save.level - 0.8f, ProgressManager.save.level + 0.2f));
 		
 		if (ProgressManager.save.level <= 4)
 		{
@@ -593,7 +593,7 @@ public class  Grid : MonoBehaviour
 			// Index comes from FindFreeLogicPos as i + j*Cells.Count, so modulo gives the column i
 			// and division gives the row j. For example, index 6 on a 4-wide grid gives (2, 1).
 			int x = index % Cells.Count;
-			int y = Mathf.CeilToInt ((float)(index / Cells.Count));
+			int y = Mathf.CeilToInt (index / Cells.Count);
 			return new Vector2 (x, y);
 		}
 		return new Vector2 (-1, -1);
