@@ -20,7 +20,7 @@ public class  Grid : MonoBehaviour
 		}
 	}
 	/// Define the grid size of the field
-	private static Vector2 _size = new Vector2(4.0f, 4.0f);
+	private static Vector2 _size = new Vector2(Constant.curGridx, Constant.curGridy);
 	/// Define the grid size of the field in case of autodetecting all these parameters by script code
 	public static Vector2 Size
 	{
@@ -387,7 +387,7 @@ public class  Grid : MonoBehaviour
 							GameCore.animationEffects.CakeBox.SetActive (false);
 							// Cells are numbered x + y*4 here. This assumes a four-wide field, so
 							// it is wrong if columns are added.
-							GameCore.tutorial.SetVisibleCake ((int)(cell.LogicPos.x + cell.LogicPos.y * 4), cell.level + 1);
+							GameCore.tutorial.SetVisibleCake ((int)(cell.LogicPos.x + cell.LogicPos.y * Constant.curGridx), cell.level + 1);
 							GameCore.tutorial.Alice.gameObject.SetActive (true);
 							GameCore.tutorial.Alice.Play ("throw");
 							yield return new WaitForSeconds (GameCore.tutorial.Alice ["throw"].length);
@@ -632,8 +632,8 @@ public class  Grid : MonoBehaviour
 	/// float cell
 	public void StartChangeCellAlfaAnimation (int i, int j)
 	{
-		// The bound 4 is fixed here and does not follow Size.
-		if (i + 1 < 4 && Cells [i + 1] [j].level > 0)
+		// The bounds Constant.curGridx and curGridy are fixed here and do not follow Size.
+		if (i + 1 < Constant.curGridx && Cells [i + 1] [j].level > 0)
 		{
 			Cells [i + 1] [j].PlayAlfaChangeAnimation ();
 		}
@@ -641,7 +641,7 @@ public class  Grid : MonoBehaviour
 		{
 			Cells [i - 1] [j].PlayAlfaChangeAnimation ();
 		}
-		if (j + 1 < 4 && Cells [i] [j + 1].level > 0)
+		if (j + 1 < Constant.curGridy && Cells [i] [j + 1].level > 0)
 		{
 			Cells [i] [j + 1].PlayAlfaChangeAnimation ();
 		}
@@ -857,7 +857,7 @@ public class  Grid : MonoBehaviour
 			{
 				// The save is flat and row-major by i with a stride of 4, the same order SaveGrid
 				// writes on a 4x4 field. Missing entries load as empty cells.
-				int tile = 4 * i + j;
+				int tile = Constant.curGridy * i + j;
 				if (tile < ProgressManager.save.cellLevels.Count)
 				{
 					Cells [i] [j].level = ProgressManager.save.cellLevels [tile]; 
@@ -1376,7 +1376,7 @@ public class  Grid : MonoBehaviour
 			else
 			{
 				Debug.Log ("Grid - GIVE UP!");
-				for (int i = 0; i < 4; i++)
+				for (int i = 0; i < Constant.startElementsNumber; i++)
 				{
 					ShowNewRandomCell ();
 				}
@@ -1909,7 +1909,7 @@ public class  Grid : MonoBehaviour
 	public void AddRow ()
 	{
 		// The 16 preset cells hold at most four rows; CreateCell has no slot past them.
-		if (Size.y >= 4)
+		if (Size.y >= Constant.curGridy)
 		{
 			return;
 		}
@@ -1933,7 +1933,7 @@ public class  Grid : MonoBehaviour
 	public void AddColumn ()
 	{
 		// The 16 preset cells hold at most four columns; CreateCell has no slot past them.
-		if (Size.x >= 4)
+		if (Size.x >= Constant.curGridx)
 		{
 			return;
 		}
@@ -2007,7 +2007,7 @@ public class  Grid : MonoBehaviour
 	{
 		// Each prefab slot is x*4 + y, so there are 16 preset cells, and AddRow and AddColumn keep
 		// the field within 4x4.
-		Cell cell = startCells [x * 4 + y];
+		Cell cell = startCells [x * Constant.curGridy + y];
 		cell.gameObject.SetActive (true);
 		cell.visible = false;
 		cell.LogicPos = new Vector2 (x, y);
@@ -2017,7 +2017,7 @@ public class  Grid : MonoBehaviour
 	/// get transparent cells from grid
 	public Cell CreateBackCell (int x, int y)
 	{
-		Cell cell = startBackCells [x * 4 + y];
+		Cell cell = startBackCells [x * Constant.curGridy + y];
 		cell.gameObject.SetActive (true);
 		cell.visible = false;
 		cell.backcell = true;
