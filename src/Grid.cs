@@ -544,7 +544,7 @@ public class  Grid : MonoBehaviour
 		GameCore.tutorial.CheckProgressTutorial ();
 		
 		GameCore.hintsManager.CheckIdleAnimation ();
-		if (ProgressManager.save.level == 5 && !GameCore.hintsManager.hints [1].gameObject.activeSelf)
+		if (ProgressManager.save.level == 5 && !GameCore.hintsManager.hints [(int)HintType.back].gameObject.activeSelf)
 		{
 			GameCore.hintsManager.CheckHintUnlockAnimation ();
 			GameCore.hintsManager.ShowHintPanel (true);
