@@ -233,14 +233,14 @@ public class CakesManager : MonoBehaviour {
 	public int GetLayerNumInCake(int _level)
 	{
 		int _count = 0;
-		int _count2 = 0;
+		int _countInCake = 0;
 		for (int _i = 0; _i < Cakes.Count; _i++) {
-			_count2 = 0;
+			_countInCake = 0;
 			for (int _j = 0; _j < Cakes [_i].Layers.Count; _j++) {
 				_count++;
-				_count2++;
+				_countInCake++;
 				if (_count == _level) {
-					return _count2;
+					return _countInCake;
 				}
 			}
 		}
