@@ -94,13 +94,13 @@ public class Gradient : BaseMeshEffect
 		            }
 		        }
 
-		        var uiElements = topX > bottomX ? 1f / (topX - bottomX) : 0f;
+		        var uiElementWidth = topX > bottomX ? 1f / (topX - bottomX) : 0f;
 
 				var v = new UIVertex();
 				for (int i = 0; i < helper.currentVertCount; ++i)
 				{
 					helper.PopulateUIVertex(ref v, i);
-					v.color = Color32.Lerp(EndColor, StartColor, ((v.position.x - bottomX) * uiElements)-Offset);
+					v.color = Color32.Lerp(EndColor, StartColor, ((v.position.x - bottomX) * uiElementWidth)-Offset);
 					helper.SetUIVertex(v, i);
 				}
 
