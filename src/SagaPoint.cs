@@ -82,9 +82,9 @@ public class SagaPoint : MonoBehaviour
     {
 		friendNum = 0;
 
-		foreach (var sprite in friendsPanes)
+		foreach (var pane in friendsPanes)
         {
-			sprite.SetActive (false);
+			pane.SetActive (false);
 		}
 	}
 
