@@ -590,28 +590,28 @@ public class SagaView : MonoBehaviour
 
     public void UpdateFriends()
     {
-        List<PlayerLeaderboardEntry> list = PlayFabManager.leaderboardList;
-        Debug.Log ("Saga UpdateFriends total = " + list.Count.ToString());
+        List<PlayerLeaderboardEntry> leaderboard = PlayFabManager.leaderboardList;
+        Debug.Log ("Saga UpdateFriends total = " + leaderboard.Count.ToString());
 
         ClearFriends();
 
         FacebookInGame.Instance.UpdatePicture(FacebookInGame.Instance.mySelf.id, PlayerPhoto);
 
-        for (int i = 0; i < list.Count; i++)
+        for (int i = 0; i < leaderboard.Count; i++)
         {
-            if (list[i].DisplayName != FacebookInGame.Instance.mySelf.name)
+            if (leaderboard[i].DisplayName != FacebookInGame.Instance.mySelf.name)
             {
 				string _id = string.Empty;
 
                 // Friends without a matching entry pass an empty id.
-                if (PlayFabManager.friendsList.ContainsKey(list[i].PlayFabId))
+                if (PlayFabManager.friendsList.ContainsKey(leaderboard[i].PlayFabId))
                 {
-                    _id = PlayFabManager.friendsList[list[i].PlayFabId].FacebookInfo.FacebookId;
+                    _id = PlayFabManager.friendsList[leaderboard[i].PlayFabId].FacebookInfo.FacebookId;
                 }
 
-                Debug.Log("UpdateFriends name = " + list[i].DisplayName);
+                Debug.Log("UpdateFriends name = " + leaderboard[i].DisplayName);
 
-                int _saga_point = list[i].StatValue;
+                int _saga_point = leaderboard[i].StatValue;
 
                 // A stat of 0 is shown at level 1, and values above the map are clamped to the
                 // last point.
