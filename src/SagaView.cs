@@ -564,7 +564,7 @@ public class SagaView : MonoBehaviour
     {
         if (points.Count > 0)
         {
-            GameObject _lastPoint = points[0].gameObject;
+            GameObject _firstPoint = points[0].gameObject;
             Vector3 _position;
 
             _position = new Vector3();
@@ -574,8 +574,8 @@ public class SagaView : MonoBehaviour
                 _position = points[i].transform.position;
                 DestroyImmediate(points[i].gameObject);
 
-                GameObject newPoint = Instantiate(_lastPoint, _position, Quaternion.identity);
-                newPoint.transform.parent = _lastPoint.transform.parent;
+                GameObject newPoint = Instantiate(_firstPoint, _position, Quaternion.identity);
+                newPoint.transform.parent = _firstPoint.transform.parent;
                 newPoint.name = "Point (" + (i + 1) + ")";
 
                 SagaPoint point = newPoint.GetComponent<SagaPoint>();
