@@ -42,7 +42,7 @@ public class Spider : MonoBehaviour
 		yield return new WaitForSeconds (animation["SpiderUp"].length);
 
 		// Extra pause of 10 to 19 seconds before the steal animation.
-		yield return new WaitForSeconds ((float)Random.Range (10, 20));
+		yield return new WaitForSeconds (Random.Range (10, 20));
 
 		Debug.Log ("SPIDER Stole!!!");
 
