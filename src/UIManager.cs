@@ -143,7 +143,7 @@ public class UIManager : MonoBehaviour
 	IEnumerator SetLevelBarWithTime(float _time, LevelBarController _levelIndicator)
 	{
 		float _start = _levelIndicator.curPercent;
-		float _end = (float)ProgressManager.save.currentScore / ProgressManager.GetLevelUpPoints(ProgressManager.save.level);
+		float _end = ProgressManager.save.currentScore / ProgressManager.GetLevelUpPoints(ProgressManager.save.level);
         
         // One step per 0.05 s; with _time 0 _step is 0, the loop is skipped and the bar jumps
         // straight to _end.
@@ -214,7 +214,7 @@ public class UIManager : MonoBehaviour
 		float start_fill = (LevelStar1.fillAmount + LevelStar2.fillAmount + LevelStar3.fillAmount) / 3;
 		// Fraction of that cake already reached: with 5 layers, sum 8 and maxCakeLevel 6, end_fill
 		// = 1 - 2/5 = 0.6.
-		float end_fill = 1 - ((float)(sum - ProgressManager.save.maxCakeLevel) / (float)CakesManager.Instance.Cakes[i - 1].Layers.Count);
+		float end_fill = 1 - ((float)(sum - ProgressManager.save.maxCakeLevel) / CakesManager.Instance.Cakes[i - 1].Layers.Count);
 		float _steps = 20;
 		float _time = 0.02f;
 		float _part = (end_fill - start_fill) / _steps;
