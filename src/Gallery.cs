@@ -148,7 +148,7 @@ public class GalleryView : MonoBehaviour
             GameObject galleryCake = galleryCakes [galleryCakes.Count - 1].gameObject;
             Vector3 galleryCakePos = galleryCakes [galleryCakes.Count - 1].transform.position;
             int cakeNum = galleryCakes.Count + 1;
-            GameObject newGalleryCake = Instantiate (galleryCake, galleryCakePos, Quaternion.identity) as GameObject;
+            GameObject newGalleryCake = Instantiate (galleryCake, galleryCakePos, Quaternion.identity);
             newGalleryCake.transform.parent = galleryCake.transform.parent;
             newGalleryCake.name = "Cake (" + cakeNum + ")";
             GalleryCake galleryCakeScript = newGalleryCake.GetComponent<GalleryCake> ();
