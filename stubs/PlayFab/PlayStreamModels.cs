@@ -1,5 +1,5 @@
 // Stand-in for the PlayFab SDK's PlayStream base types that the game's own
-// src/PlayFab/PlayStreamModels/PlayFabManager.cs builds on (that file declares the event classes).
+// src/PlayFab/PlayStreamModels/PlayStreamModels.cs builds on (that file declares the event classes).
 namespace PlayFab.PlayStreamModels
 {
 	public class PlayStreamEventBase
