@@ -302,17 +302,17 @@ public class FacebookInGame : MonoBehaviour {
 		// its contents.
 		friendsList = new List<FBfriend> ();
 		Log("OnScore: total = "+queryData.Count);
-		foreach (object result2 in queryData){
+		foreach (object entry in queryData){
 
-			Dictionary<string,object> dict2 = (Dictionary<string,object>) result2;
-			Dictionary<string,object> userDict = (Dictionary<string,object>) dict2["user"];
+			Dictionary<string,object> entryDict = (Dictionary<string,object>) entry;
+			Dictionary<string,object> userDict = (Dictionary<string,object>) entryDict["user"];
 
 			FBfriend friend = new FBfriend ();
 
 			friend.id = userDict["id"].ToString ();
 			friend.name = userDict["name"].ToString ();
 
-			friend.score = dict2["score"].ToString ();
+			friend.score = entryDict["score"].ToString ();
 
 			friendsList.Add (friend);
 		}
@@ -393,21 +393,21 @@ public class FacebookInGame : MonoBehaviour {
 		// first.
 		Log ("OnFriendsLists " + queryData.Count);
 		if (queryData != null && queryData.Count > 0) {
-			foreach (object result2 in queryData){
+			foreach (object entry in queryData){
 
-				Dictionary<string,object> dict2 = (Dictionary<string,object>) result2;
+				Dictionary<string,object> entryDict = (Dictionary<string,object>) entry;
 				// Each entry must carry picture.data, which the request asks for; an entry without
 				// it throws and stops the whole list.
-				Dictionary<string,object> picDict = (Dictionary<string,object>) dict2["picture"];
-				Dictionary<string,object> _friendDict = (Dictionary<string,object>)picDict["data"];
+				Dictionary<string,object> picDict = (Dictionary<string,object>) entryDict["picture"];
+				Dictionary<string,object> picDataDict = (Dictionary<string,object>)picDict["data"];
 
 				Log ("OnFriendsLists _friendDict");
 
 				FBfriend friend = new FBfriend ();
 
-				friend.id = getDataValueForKey (dict2, "id");
-				friend.name = getDataValueForKey (dict2, "name");
-				friend.pictureUrl = getDataValueForKey (_friendDict, "url");
+				friend.id = getDataValueForKey (entryDict, "id");
+				friend.name = getDataValueForKey (entryDict, "name");
+				friend.pictureUrl = getDataValueForKey (picDataDict, "url");
 
 				friendsList.Add (friend);
 			}
@@ -442,17 +442,17 @@ public class FacebookInGame : MonoBehaviour {
 		invitableFriendsList = new List<FBfriend>();
 
 		if (queryData != null && queryData.Count > 0) {
-			foreach (object result2 in queryData){
+			foreach (object entry in queryData){
 
-				Dictionary<string,object> dict2 = (Dictionary<string,object>) result2;
-				Dictionary<string,object> picDict = (Dictionary<string,object>) dict2["picture"];
-				Dictionary<string,object> _friendDict = (Dictionary<string,object>)picDict["data"];
+				Dictionary<string,object> entryDict = (Dictionary<string,object>) entry;
+				Dictionary<string,object> picDict = (Dictionary<string,object>) entryDict["picture"];
+				Dictionary<string,object> picDataDict = (Dictionary<string,object>)picDict["data"];
 
 				FBfriend friend = new FBfriend ();
 
-				friend.id = getDataValueForKey (dict2, "id");
-				friend.name = getDataValueForKey (dict2, "name");
-				friend.pictureUrl = getDataValueForKey (_friendDict, "url");
+				friend.id = getDataValueForKey (entryDict, "id");
+				friend.name = getDataValueForKey (entryDict, "name");
+				friend.pictureUrl = getDataValueForKey (picDataDict, "url");
 
 				invitableFriendsList.Add (friend);
 			}
