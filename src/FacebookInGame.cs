@@ -587,11 +587,11 @@ public class FacebookInGame : MonoBehaviour {
 	// HELPER METHODS
 
 	private string getDataValueForKey(Dictionary<string, object> dict, string key){
-		object nameH;
+		object value;
 
-		if (dict.TryGetValue(key, out nameH)) {
+		if (dict.TryGetValue(key, out value)) {
 			// The value must be a string or null; any other type throws on the cast.
-			return (string)nameH;
+			return (string)value;
 		}
 
 		return string.Empty;
