@@ -650,19 +650,19 @@ public class FacebookInGame : MonoBehaviour {
 	}
 
 	private IEnumerator LoadPictureCourutine(string _url, Image _image){
-		WWW url = new WWW (_url);
-		yield return url;
+		WWW www = new WWW (_url);
+		yield return www;
 
 		// Falls back to defaultPic when no texture is produced. If the same Image is requested
 		// twice, whichever coroutine finishes last wins.
-		if (url.texture != null) {
+		if (www.texture != null) {
 			Log ("OnLoadPicture: Picture Load Successfull!");
 			// The pivot is set to the bottom-left corner, (0,0).
-			_image.sprite = Sprite.Create (url.texture, new Rect (0, 0, url.texture.width, url.texture.height), new Vector2 (0, 0));
+			_image.sprite = Sprite.Create (www.texture, new Rect (0, 0, www.texture.width, www.texture.height), new Vector2 (0, 0));
 		} else {
 			Log ("OnLoadPicture: No Picture... Set default");
 			_image.sprite = defaultPic;
 		}
-		url.Dispose ();
+		www.Dispose ();
 	}
 }
