@@ -90,9 +90,9 @@ public class FriendsPanel : MonoBehaviour {
                     id = PlayFabManager.friendsList [friends[i].PlayFabId].FacebookInfo.FacebookId;
                     // Iterates over a copy because matching ids are removed from the saved list
                     // inside the loop.
-                    foreach(string playerId in new List<string>(ProgressManager.save.facebookAskedIds)){
-                        if (id == playerId){
-                            ProgressManager.save.facebookAskedIds.Remove (playerId);
+                    foreach(string askedId in new List<string>(ProgressManager.save.facebookAskedIds)){
+                        if (id == askedId){
+                            ProgressManager.save.facebookAskedIds.Remove (askedId);
                             // Each previously asked friend who now appears is counted once and
                             // removed so it is not counted again.
                             Statistic.Instance.SendFriendsAdded ();
