@@ -187,8 +187,7 @@ public class FriendsAskPanel : MonoBehaviour {
 			}
 		}
 
-		IEnumerable<string> invitableFriends = invitableIds;
-		FacebookInGame.Instance.RequestFriends (invitableFriends);
+		FacebookInGame.Instance.RequestFriends (invitableIds);
 	}
 
 	public void AskSuccess(List<object> _friends){
