@@ -285,8 +285,7 @@ public class PlayFabManager : MonoBehaviour
 
     public static void SetGuestTitleDisplayName()
     {
-        string _name = GetGuestTitleDisplayName();
-        UpdateUserTitleDisplayName(_name);
+        UpdateUserTitleDisplayName(GetGuestTitleDisplayName());
     }
 
     public static void UpdateUserTitleDisplayName(string _name)
