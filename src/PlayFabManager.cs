@@ -625,23 +625,23 @@ public class PlayFabManager : MonoBehaviour
             }
         }
 
-        int countData = 0;
-        Dictionary<string, string> allData = new Dictionary<string, string>();
+        int part = 0;
+        Dictionary<string, string> pack = new Dictionary<string, string>();
         foreach (string key in data.Keys)
         {
-            allData.Add(key, data[key]);
-            if (allData.Count >= limitUserData)
+            pack.Add(key, data[key]);
+            if (pack.Count >= limitUserData)
             {
-                countData++;
-                SendUserDataPack(allData, countData);
-                allData = new Dictionary<string, string>();
+                part++;
+                SendUserDataPack(pack, part);
+                pack = new Dictionary<string, string>();
             }
         }
-        if (allData.Count > 0)
+        if (pack.Count > 0)
         {
-            countData++;
-            SendUserDataPack(allData, countData);
-            allData = new Dictionary<string, string>();
+            part++;
+            SendUserDataPack(pack, part);
+            pack = new Dictionary<string, string>();
         }
     }
 
