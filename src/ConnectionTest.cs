@@ -176,9 +176,8 @@ public class ConnectionTest : MonoBehaviour
 
     public static string GetRandomSource()
     {
-        string[] arr = { "https://www.google.com", "https://www.facebook.com", "https://www.apple.com" };
-        string source = arr[UnityEngine.Random.Range(0, arr.Length)];
-        return source;
+        string[] sources = { "https://www.google.com", "https://www.facebook.com", "https://www.apple.com" };
+        return sources[UnityEngine.Random.Range(0, sources.Length)];
     }
 
 }
