@@ -120,11 +120,11 @@ public class ConnectionTest : MonoBehaviour
 
                     using (StreamReader stream = new StreamReader(response.GetResponseStream()))
                     {
-                        char[] cs = new char[80];
-                        int read = stream.Read(cs, 0, cs.Length);
+                        char[] buffer = new char[80];
+                        int read = stream.Read(buffer, 0, buffer.Length);
                         for (int i = 0; i < read; i++)
                         {
-                            HtmlText += cs[i];
+                            HtmlText += buffer[i];
                         }
                     }
                 }
