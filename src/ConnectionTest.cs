@@ -114,8 +114,7 @@ public class ConnectionTest : MonoBehaviour
         {
             using (HttpWebResponse response = (HttpWebResponse)webRequest.GetResponse())
             {
-                bool result = (((int)response.StatusCode < 299) && ((int)response.StatusCode >= 200));
-                if (result)
+                if (((int)response.StatusCode < 299) && ((int)response.StatusCode >= 200))
                 {
 
                     using (StreamReader stream = new StreamReader(response.GetResponseStream()))
