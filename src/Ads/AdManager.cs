@@ -325,11 +325,11 @@ namespace Ads
 			bool result = InterstitialAdsList.Count > 0;
 			if (InterstitialAdsList.Count > 0)
 			{
-				IAds adBase = InterstitialAdsList[0];
-				Log("Show interstitial - " + adBase.GetName());
+				IAds firstAd = InterstitialAdsList[0];
+				Log("Show interstitial - " + firstAd.GetName());
 				foreach (IAds adsService in AdsServices)
 				{
-					if (adsService.GetName() == adBase.GetName())
+					if (adsService.GetName() == firstAd.GetName())
 					{
 						adsService.ShowInterstitalAds();
 						InterstitialAdsList.Remove(adsService);
