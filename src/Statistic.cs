@@ -183,8 +183,8 @@ public class Statistic : MonoBehaviour {
 
 		//Place
 		List<Cell> mergedCells = new List<Cell>();
-		foreach(List<Cell> genericList in _cells) {
-			foreach(Cell _c in genericList) {
+		foreach(List<Cell> row in _cells) {
+			foreach(Cell _c in row) {
 				mergedCells.Add(_c);
 			}
 		}
