@@ -481,7 +481,7 @@ public class Statistic : MonoBehaviour {
 			googleAnalytics.LogTransaction (new TransactionHitBuilder ()
 				.SetTransactionID (_productid)
 				.SetAffiliation (_af)
-				.SetRevenue ((double)_amt)
+				.SetRevenue (_amt)
 				.SetTax (0d)
 				.SetShipping (0d)
 				.SetCurrencyCode (_curency));
