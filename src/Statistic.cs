@@ -29,7 +29,7 @@ public class StatisticData {
 	/// Sum over moves of (cell level minus current save level) for each occupied cell, indexed [row
 	/// list, cell in row].
 	/// </summary>
-	public int[,] cellsLevels = new int[4, 4];
+	public int[,] cellsLevels = new int[Constant.curGridx, Constant.curGridy];
 	public int cellOnGrid;
 
 	public int inCornerLeftUp;
