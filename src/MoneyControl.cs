@@ -44,16 +44,16 @@ public static class MoneyControl
 		}
 		// Splits the value into digits. For example, 12345 becomes 1, 2, 3, 4, 5 in money0 through
 		// money4.
-		int num = money / 10000;
-		int num2 = (money - 10000 * num) / 1000;
-		int num3 = (money - 10000 * num - 1000 * num2) / 100;
-		int num4 = (money - 10000 * num - 1000 * num2 - 100 * num3) / 10;
-		int num5 = money - 10000 * num - 1000 * num2 - 100 * num3 - 10 * num4;
-		ProgressManager.save.money0 = num;
-		ProgressManager.save.money1 = num2;
-		ProgressManager.save.money2 = num3;
-		ProgressManager.save.money3 = num4;
-		ProgressManager.save.money4 = num5;
+		int digit0 = money / 10000;
+		int digit1 = (money - 10000 * digit0) / 1000;
+		int digit2 = (money - 10000 * digit0 - 1000 * digit1) / 100;
+		int digit3 = (money - 10000 * digit0 - 1000 * digit1 - 100 * digit2) / 10;
+		int digit4 = money - 10000 * digit0 - 1000 * digit1 - 100 * digit2 - 10 * digit3;
+		ProgressManager.save.money0 = digit0;
+		ProgressManager.save.money1 = digit1;
+		ProgressManager.save.money2 = digit2;
+		ProgressManager.save.money3 = digit3;
+		ProgressManager.save.money4 = digit4;
 		ProgressManager.SaveData();
 		IndicateMoney();
 	}
@@ -72,10 +72,10 @@ public static class MoneyControl
 
 	public static bool MoneyMinus(int price)
 	{
-		int num = GetMoney() - price;
-		if (num >= 0)
+		int remaining = GetMoney() - price;
+		if (remaining >= 0)
 		{
-			SetMoney(num);
+			SetMoney(remaining);
 			return true;
 		}
 		GameCore.uiManager.coinsShopView.SetVisible();
@@ -84,7 +84,6 @@ public static class MoneyControl
 
 	public static void IndicateMoney()
 	{
-		string text = GetMoney().ToString();
-		GameCore.uiManager.MoneyText.text = text;
+		GameCore.uiManager.MoneyText.text = GetMoney().ToString();
 	}
 }
