@@ -36,16 +36,16 @@ public static class LivesControl
 	public static void StartCheckHeartStatus()
 	{
 		// Remaining time until every heart is back, stored under the timer ID as a string key.
-		int hintAvailabilityTime = (int)GameTimer.GetHintAvailabilityTime(heartTimerID.ToString());
+		int timeUntilFull = (int)GameTimer.GetHintAvailabilityTime(heartTimerID.ToString());
 		if (ProgressManager.save.hearts >= ProgressManager.save.hearts_opened)
 		{
 			GameCore.uiManager.heartShopView.SetFullAllOpened();
 		}
-		else if (hintAvailabilityTime > 0)
+		else if (timeUntilFull > 0)
 		{
 			// Some time is still left, so only the hearts whose time has already passed are
 			// granted.
-			RestorePartial(hintAvailabilityTime);
+			RestorePartial(timeUntilFull);
 		}
 		else
 		{
@@ -60,8 +60,7 @@ public static class LivesControl
 		{
 			// Fraction of the current heart already restored. With HeartRestoreTime 1200 and 1500
 			// s left, 300 % 1200 gives 1 - 300/1200 = 0.75.
-			float num = 1f - (float)(heartRestoringTime % ProgressManager.data.HeartRestoreTime) / (float)ProgressManager.data.HeartRestoreTime;
-			return num;
+			return 1f - (float)(heartRestoringTime % ProgressManager.data.HeartRestoreTime) / (float)ProgressManager.data.HeartRestoreTime;
 		}
 		return 1f;
 	}
@@ -107,7 +106,7 @@ public static class LivesControl
 	{
 		if (GameTimer.GetTimer(heartTimerID) != null)
 		{
-			SetReastoreTimer(GameTimer.GetTimer(heartTimerID).interval - (float)_time);
+			SetReastoreTimer(GameTimer.GetTimer(heartTimerID).interval - _time);
 		}
 	}
 
@@ -121,13 +120,12 @@ public static class LivesControl
 	{
 		// The heart that is restoring now is left out, so this counts only the empty hearts that
 		// come after it.
-		int num = ProgressManager.save.hearts_opened - ProgressManager.save.hearts - 1;
-		Trigger timer = GameTimer.GetTimer(heartTimerID);
-		if (num < 0)
+		int emptyHearts = ProgressManager.save.hearts_opened - ProgressManager.save.hearts - 1;
+		if (emptyHearts < 0)
 		{
-			num = 0;
+			emptyHearts = 0;
 		}
-		return num;
+		return emptyHearts;
 	}
 
 	public static int GetLives()
@@ -157,7 +155,7 @@ public static class LivesControl
 			if (timer.interval > 0f)
 			{
 				SetReastoreTimer(timer.interval);
-				GameCore.uiManager.heartShopView.SetRestoring(ProgressManager.save.hearts + 1, 1f - timer.interval % (float)ProgressManager.data.HeartRestoreTime / (float)ProgressManager.data.HeartRestoreTime);
+				GameCore.uiManager.heartShopView.SetRestoring(ProgressManager.save.hearts + 1, 1f - timer.interval % ProgressManager.data.HeartRestoreTime / ProgressManager.data.HeartRestoreTime);
 			}
 			else
 			{
@@ -180,18 +178,18 @@ public static class LivesControl
 		// to SetLives.
 		if (lives <= 99999 || lives > 0)
 		{
-			int lives2 = GetLives();
-			lives2 += lives;
-			SetLives(lives2);
+			int total = GetLives();
+			total += lives;
+			SetLives(total);
 		}
 	}
 
 	public static bool LivesMinus(int lives)
 	{
-		int num = GetLives() - lives;
-		if (num >= 0)
+		int remaining = GetLives() - lives;
+		if (remaining >= 0)
 		{
-			SetLives(num);
+			SetLives(remaining);
 			return true;
 		}
 		GameCore.uiManager.heartShopView.SetVisible();
@@ -234,40 +232,40 @@ public static class LivesControl
 
 	public static void RestoreAll()
 	{
-		int num = ProgressManager.save.hearts_opened - ProgressManager.save.hearts;
-		if (num < 0)
+		int missing = ProgressManager.save.hearts_opened - ProgressManager.save.hearts;
+		if (missing < 0)
 		{
-			num = 0;
+			missing = 0;
 		}
-		Debug.Log("HEARTS: restored = " + num);
+		Debug.Log("HEARTS: restored = " + missing);
 		GameCore.uiManager.heartShopView.SetFullAllOpened();
-		AddLives(num);
+		AddLives(missing);
 	}
 
 	public static void RestorePartial(int _time)
 	{
 		// Slots minus the whole periods still remaining. With 5 slots, 1200 s per heart and 2500 s
 		// left, this gives 5 - 2 = 3. The result is then clamped to 1..hearts_opened.
-		int num = ProgressManager.save.hearts_opened - _time / ProgressManager.data.HeartRestoreTime;
-		float num2 = _time % ProgressManager.data.HeartRestoreTime;
-		float num3 = 1f - num2 / (float)ProgressManager.data.HeartRestoreTime;
-		if (num <= 0)
+		int restoringNum = ProgressManager.save.hearts_opened - _time / ProgressManager.data.HeartRestoreTime;
+		float heartTimeLeft = _time % ProgressManager.data.HeartRestoreTime;
+		float restoringPercent = 1f - heartTimeLeft / ProgressManager.data.HeartRestoreTime;
+		if (restoringNum <= 0)
 		{
-			num = 1;
+			restoringNum = 1;
 		}
-		if (num > ProgressManager.save.hearts_opened)
+		if (restoringNum > ProgressManager.save.hearts_opened)
 		{
-			num = ProgressManager.save.hearts_opened;
+			restoringNum = ProgressManager.save.hearts_opened;
 		}
-		GameCore.uiManager.heartShopView.SetRestoring(num, num3);
+		GameCore.uiManager.heartShopView.SetRestoring(restoringNum, restoringPercent);
 		// Grants hearts up to one below that number, because that one heart is still restoring on
 		// the new timer.
-		int num4 = num - ProgressManager.save.hearts - 1;
-		if (num4 < 0)
+		int restored = restoringNum - ProgressManager.save.hearts - 1;
+		if (restored < 0)
 		{
-			num4 = 0;
+			restored = 0;
 		}
-		AddLives(num4);
-		SetReastoreTimer(num2);
+		AddLives(restored);
+		SetReastoreTimer(heartTimeLeft);
 	}
 }
