@@ -160,8 +160,8 @@ public class HeartShopViewController : ShopViewController
     {
         // The price is charged per missing heart, with at least one heart charged. Example: 5
         // opened and 2 full costs 30 coins at 10 each.
-        int num = ProgressManager.save.hearts_opened - ProgressManager.save.hearts;
-        if (num < 1) num = 1;
-        return refillOneHeartPrice * num;
+        int missing = ProgressManager.save.hearts_opened - ProgressManager.save.hearts;
+        if (missing < 1) missing = 1;
+        return refillOneHeartPrice * missing;
     }
 }
