@@ -112,17 +112,17 @@ public class FreeCoinsManager : MonoBehaviour {
 
 	public void FreeCoinsReward()
 	{
-		// The count is clamped at zero. With the daily maximum of 3 and 2 left, num = 1, so
+		// The count is clamped at zero. With the daily maximum of 3 and 2 left, watched = 1, so
 		// freeCoinsCooldowns[1] is used as the next wait.
 		ProgressManager.save.freeCoinsAvailable--;
 		if (ProgressManager.save.freeCoinsAvailable <= 0) {
 			ProgressManager.save.freeCoinsAvailable = 0;
 		} else {
-			int num = ProgressManager.data.freeCoinsMaxPerDay - ProgressManager.save.freeCoinsAvailable;
-			if (num < ProgressManager.data.freeCoinsCooldowns.Length)
+			int watched = ProgressManager.data.freeCoinsMaxPerDay - ProgressManager.save.freeCoinsAvailable;
+			if (watched < ProgressManager.data.freeCoinsCooldowns.Length)
 			{
-				GameTimer.SetHintAvailability(freeCoinsTimerId.ToString(),ProgressManager.data.freeCoinsCooldowns[num]);
-				GameTimer.AddTimer (freeCoinsTimerId, ProgressManager.data.freeCoinsCooldowns[num], OnTimerEnds);
+				GameTimer.SetHintAvailability(freeCoinsTimerId.ToString(),ProgressManager.data.freeCoinsCooldowns[watched]);
+				GameTimer.AddTimer (freeCoinsTimerId, ProgressManager.data.freeCoinsCooldowns[watched], OnTimerEnds);
 			}
 		}
 		// This timestamp drives the refill check in Init.
