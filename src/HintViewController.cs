@@ -172,8 +172,6 @@ public class HintViewController : MonoBehaviour
 			break;
 		case HintState.empty:
 		{
-			// The watch-ad button always stays hidden in the empty state.
-			bool active = false;
 			this.hintInfo.text = string.Empty;
 			this.hintBuyPrice.text = this.GetHintCoinsPrice(this.hintNumber).ToString();
 			this.hintBuyBundlePrice.text = this.hint.BundlePrice.ToString();
@@ -181,7 +179,8 @@ public class HintViewController : MonoBehaviour
 			this.hintLock.gameObject.SetActive(false);
 			this.hintTimer.gameObject.SetActive(false);
 			this.HintButtonUse.gameObject.SetActive(false);
-			this.HintButtonWatchAd.gameObject.SetActive(active);
+			// The watch-ad button always stays hidden in the empty state.
+			this.HintButtonWatchAd.gameObject.SetActive(false);
 			this.HintButtonBuyBundle.gameObject.SetActive(true);
 			this.HintButtonUnlock.gameObject.SetActive(false);
 			break;
@@ -394,7 +393,7 @@ public class HintViewController : MonoBehaviour
 		this.isAnim = true;
 		float _time = this.timer.interval;
 		float _alltime = this.hint.CoolDown;
-		float _delta = (float)reduceTime / 50f;
+		float _delta = reduceTime / 50f;
 		this.hintInfo.GetComponent<Animation>().Play("TimerReducing");
 		for (int i = 0; i < 50; i++)
 		{
@@ -411,7 +410,7 @@ public class HintViewController : MonoBehaviour
 		{
 			// Clamped at zero so a reduction larger than the time left never leaves a negative
 			// interval.
-			this.timer.interval -= (float)reduceTime;
+			this.timer.interval -= reduceTime;
 			if (this.timer.interval < 0f)
 			{
 				this.timer.interval = 0f;
