@@ -126,14 +126,14 @@ public class HintsAnimatorManager : MonoBehaviour
 			yield return new WaitForSeconds(hintAnim.animation2[hintAnim.animation2.clip.name].length);
 			SoundManager.Active.PlayClip("hint_candy_bar");
 			this.lastCell = _cell;
-			Cell cell = Grid.Instance.Cells[(int)Constant.tmpPos.x][(int)Constant.tmpPos.y];
-			Cell cell2 = Grid.Instance.Cells[(int)_cell.LogicPos.x][(int)_cell.LogicPos.y];
+			Cell firstCell = Grid.Instance.Cells[(int)Constant.tmpPos.x][(int)Constant.tmpPos.y];
+			Cell secondCell = Grid.Instance.Cells[(int)_cell.LogicPos.x][(int)_cell.LogicPos.y];
 			// Both cells are emptied while the two pieces fly; their levels are exchanged in
 			// OnAnimationEnd, which needs tmpPos still set.
-			cell.SetEmptyCellState();
-			cell2.SetEmptyCellState();
+			firstCell.SetEmptyCellState();
+			secondCell.SetEmptyCellState();
 			Hashtable hash = new Hashtable();
-			hash.Add("position", cell2.transform.position);
+			hash.Add("position", secondCell.transform.position);
 			hash.Add("time", 0.5f);
 			hash.Add("easetype", iTween.EaseType.easeInOutSine);
 			// Only the longer 0.5 s move reports completion, so the swap finishes after both
@@ -142,7 +142,7 @@ public class HintsAnimatorManager : MonoBehaviour
 			hash.Add("oncompletetarget", base.gameObject);
 			hash.Add("oncompleteparams", HintType.swap);
 			Hashtable hash2 = new Hashtable();
-			hash2.Add("position", cell.transform.position);
+			hash2.Add("position", firstCell.transform.position);
 			hash2.Add("time", 0.4f);
 			hash2.Add("easetype", iTween.EaseType.easeInOutSine);
 			iTween.MoveTo(hintAnim.animation.gameObject, hash);
@@ -187,7 +187,7 @@ public class HintsAnimatorManager : MonoBehaviour
 
 	public void OnAnimationEvent(HintType _type)
 	{
-		HintAnimationItem animationItemByType = this.GetAnimationItemByType(_type);
+		HintAnimationItem hintAnim = this.GetAnimationItemByType(_type);
 		switch (_type)
 		{
 		case HintType.back:
@@ -202,7 +202,7 @@ public class HintsAnimatorManager : MonoBehaviour
 			// Called from an animation event; raises the last chosen cell by one level and grants
 			// a star when it beats the saved max cake level.
 			this.lastCell.ChangeLevel(this.lastCell.level + 1);
-			animationItemByType.cakeLayer.SetSprite(this.lastCell.LayerCake.sprite);
+			hintAnim.cakeLayer.SetSprite(this.lastCell.LayerCake.sprite);
 			if (this.lastCell.level > ProgressManager.save.maxCakeLevel)
 			{
 				StarGenerator.Instance.GenerateStar(this.lastCell.gameObject.transform.position, CakesManager.Instance.GetLayerNumInCake(this.lastCell.level));
@@ -217,7 +217,7 @@ public class HintsAnimatorManager : MonoBehaviour
 
 	public void OnAnimationEnd(HintType _type)
 	{
-		HintAnimationItem animationItemByType = this.GetAnimationItemByType(_type);
+		HintAnimationItem hintAnim = this.GetAnimationItemByType(_type);
 		// Input is unlocked for every type, including types whose case does nothing here.
 		GameCore.lockField = false;
 		switch (_type)
@@ -231,14 +231,14 @@ public class HintsAnimatorManager : MonoBehaviour
 			break;
 		case HintType.swap:
 		{
-			Cell cell = Grid.Instance.Cells[(int)Constant.tmpPos.x][(int)Constant.tmpPos.y];
-			Cell cell2 = this.lastCell;
+			Cell firstCell = Grid.Instance.Cells[(int)Constant.tmpPos.x][(int)Constant.tmpPos.y];
+			Cell secondCell = this.lastCell;
 			// The first cell's level is kept before it is overwritten so the second cell can
 			// receive it.
-			int level = cell.level;
-			cell.ChangeLevel(cell2.level);
-			cell2.ChangeLevel(level);
-			animationItemByType.PlayBackward();
+			int level = firstCell.level;
+			firstCell.ChangeLevel(secondCell.level);
+			secondCell.ChangeLevel(level);
+			hintAnim.PlayBackward();
 			Constant.tmpPos = new Vector2(-1f, -1f);
 			GameCore.hintsManager.HintAfterUsed(HintType.swap);
 			break;
