@@ -458,7 +458,7 @@ public class  Grid : MonoBehaviour
 				
 				SoundManager.Active.PlayClip (string.Empty);
 				MusicManager.Active.PlayClip ("level_complete");
-				Invoke ("StartSagaMusic", MusicManager.Active.GetClipName ("level_complete").length);
+				Invoke ("StartSagaMusic", MusicManager.Active.GetClipByName ("level_complete").length);
 				GameCenter.ReportScore (ProgressManager.save.level+1, GameCenter.leaderboardId);
 				Statistic.Instance.SendLevelComplete ();
 				Statistic.Instance.SendLevelDifficulty ();
@@ -1444,7 +1444,7 @@ public class  Grid : MonoBehaviour
 			
 			SoundManager.Active.PlayClip ("event_no_valid_move");
 			MusicManager.Active.PlayClip ("no_valid_moves");
-			Invoke ("StopBackgroundMusic", MusicManager.Active.GetClipName ("no_valid_moves").length);
+			Invoke ("StopBackgroundMusic", MusicManager.Active.GetClipByName ("no_valid_moves").length);
 			StartCoroutine (DeleteAll (false, 0.07f));
 			Statistic.Instance.SendEndGame ();
 			SetEndGameTimer ();

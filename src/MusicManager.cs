@@ -79,10 +79,10 @@ public class MusicManager : MonoBehaviour {
 	}
 
     public void PlayClip(string stateName) {
-        PlayClip(GetClipName(stateName));
+        PlayClip(GetClipByName(stateName));
     }
 
-    public AudioClip GetClipName(string stateName) {
+    public AudioClip GetClipByName(string stateName) {
         if (!string.IsNullOrEmpty(stateName)) {
             // No clip whose name contains stateName, or an empty name, returns null, which PlayClip
             // skips.

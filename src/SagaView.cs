@@ -185,7 +185,7 @@ public class SagaView : MonoBehaviour
 
 			MusicManager.Active.PlayClip ("start_level");
 			// Game-field music starts once the start_level jingle has finished.
-			Invoke ("PlayBackgroundMusic", MusicManager.Active.GetClipName ("start_level").length);
+			Invoke ("PlayBackgroundMusic", MusicManager.Active.GetClipByName ("start_level").length);
 
             if (ProgressManager.save.level == 1)
             {

@@ -65,7 +65,7 @@ class SoundManager : MonoBehaviour {
     }
 
     public void PlayClip(string stateName) {
-        PlayClip(GetClipName(stateName));
+        PlayClip(GetClipByName(stateName));
     }
 
     public void PlaySource(AudioSource audioSource) {
@@ -89,7 +89,7 @@ class SoundManager : MonoBehaviour {
         return GetType().GetFields(BindingFlags.NonPublic | BindingFlags.Instance).Where(field => field.FieldType == typeof(AudioSource)).Select(field => field.GetValue(this) as AudioSource).ToArray();
     }
 
-    AudioClip GetClipName(string stateName) {
+    AudioClip GetClipByName(string stateName) {
         // Matches by substring of the clip's string form and returns the first hit; First throws
         // when no clip matches.
         return string.IsNullOrEmpty(stateName) ? null : _audioClips.First(clip => clip.ToString().Contains(stateName));
@@ -110,7 +110,7 @@ class SoundManager : MonoBehaviour {
         isPlayGoodSound = true;
         PlayClip(_clipName);
         // If the name matches no clip, the lookup throws here, and the flag stays set.
-        Invoke("EndGoodSound", GetClipName(_clipName).length);
+        Invoke("EndGoodSound", GetClipByName(_clipName).length);
     }
 
     public void PlayRandomGoodSound() {
@@ -129,7 +129,7 @@ class SoundManager : MonoBehaviour {
         PlayClip("button_click");
     }
     public void PlayWithMusicFade(string _clipName) {
-        var ac = GetClipName(_clipName);
+        var ac = GetClipByName(_clipName);
         if (ac != null) {
             MusicManager.Active.FadeForTime(ac.length);
             PlayClip(ac);
