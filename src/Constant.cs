@@ -636,12 +636,12 @@ public static class Constant
 			}
 			if (score >= Mathf.Pow(2f, 60f))
 			{
-				units = (int)(score / (float)1099511627776L);
+				units = (int)(score / 1099511627776L);
 				return (long)units * 1024L * 1024L * 1024L * 1024L;
 			}
 			if (score >= Mathf.Pow(2f, 50f))
 			{
-				units = (int)(score / (float)1073741824);
+				units = (int)(score / 1073741824);
 				return (long)units * 1024L * 1024L * 1024L;
 			}
 			if (score >= Mathf.Pow(2f, 40f))
@@ -667,10 +667,10 @@ public static class Constant
 
 	public static string ConvertTimeHHMMSS(long time)
 	{
-		// The division is done in long before the float cast, so hours are already whole.
-		// FloorToInt changes nothing for non-negative input.
-		long hours = (long)Mathf.FloorToInt((float)(time / 3600L));
-		long minutes = (long)Mathf.FloorToInt((float)((time - hours * 3600L) / 60L));
+		// The division is done in long before FloorToInt takes it as a float, so hours are already
+		// whole. FloorToInt changes nothing for non-negative input.
+		long hours = Mathf.FloorToInt(time / 3600L);
+		long minutes = Mathf.FloorToInt((time - hours * 3600L) / 60L);
 		// Seconds are what remains after whole hours and minutes. Example: 3725 gives 1h, 2m and
 		// 5s, formatted as "1h:02m:05s".
 		long seconds = time - hours * 3600L - minutes * 60L;
@@ -699,8 +699,8 @@ public static class Constant
 	/// </summary>
 	public static string ConvertTimeHHMM(long time)
 	{
-		long hours = (long)Mathf.FloorToInt((float)(time / 3600L));
-		long minutes = (long)Mathf.FloorToInt((float)((time - hours * 3600L) / 60L));
+		long hours = Mathf.FloorToInt(time / 3600L);
+		long minutes = Mathf.FloorToInt((time - hours * 3600L) / 60L);
 		long seconds = time - hours * 3600L - minutes * 60L;
 		string hoursText = hours.ToString();
 		string minutesText = minutes.ToString();
