@@ -392,7 +392,6 @@ public class HintViewController : MonoBehaviour
 		this.SetDefaultWatchAdButton();
 		this.isAnim = true;
 		float _time = this.timer.interval;
-		float _alltime = this.hint.CoolDown;
 		float _delta = reduceTime / 50f;
 		this.hintInfo.GetComponent<Animation>().Play("TimerReducing");
 		for (int i = 0; i < 50; i++)
